@@ -1,0 +1,23 @@
+using uFrame.Kernel;
+using UniRx;
+
+namespace Welravia
+{
+    public class LoadingSceneBase : Scene
+    {
+        public override string DefaultKernelScene
+        {
+            get
+            {
+                // Must match the kernel scene name used by the other scene bases.
+                return "WelraviaKernelScene";
+            }
+        }
+        public virtual LoadingSceneSettings Settings
+        {
+            // The "as" cast gives null when the stored settings object is of another type.
+            get { return _SettingsObject as LoadingSceneSettings; }
+            set { _SettingsObject = value; /* Will call OnSetData */ }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welravia
+{
+    /// <summary>
+    /// Adds nothing and, unlike most scenes, sets no tag.
+    /// </summary>
+    public class MainMenuScene : MainMenuSceneBase
+    {
+    }
+}
