@@ -5,6 +5,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using uFrame.Kernel;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -27,11 +30,25 @@ namespace Welravia.Example
     {
         public const string FirstScene = "IntroScene";
 
-        /// <summary>Starts the first scene and runs a frame.</summary>
+        /// <summary>
+        /// Builds the kernel object in the kernel scene (uFrameKernel, the system loader, every scene
+        /// loader and every service class of the game), starts the first scene and steps frames until
+        /// the kernel is loaded.
+        /// </summary>
         public void Boot()
         {
+            SceneManager.LoadScene("WelraviaKernelScene", LoadSceneMode.Additive);
+            var kernel = new GameObject("uFrameKernel");
+            kernel.SetActive(false);
+            kernel.AddComponent<uFrameKernel>();
+            kernel.AddComponent<Jekyll_GameSystemLoader>();
+            var game = typeof(Jekyll_GameSystemLoader).Assembly.GetTypes();
+            foreach (var type in game.Where(t => !t.IsAbstract && (typeof(SceneLoader).IsAssignableFrom(t) || typeof(SystemServiceMonoBehavior).IsAssignableFrom(t))))
+                if (!game.Any(t => t.BaseType == type)) kernel.AddComponent(type);
+            kernel.SetActive(true);
             SceneManager.LoadScene(FirstScene, LoadSceneMode.Additive);
-            Engine.Frame();
+            for (int i = 0; i < 600 && !uFrameKernel.IsKernelLoaded; i++) Engine.Frame();
+            Engine.Frames(2);
         }
 
         /// <summary>An object by its path from its root, inactive ones included.</summary>
@@ -75,6 +92,7 @@ namespace Welravia.Example
                 case "pause": Engine.Pause(); break;
                 case "trigger": Trigger(args[0], args[1], args[2]); break;
                 case "show": Show(rest); break;
+                case "publish": Publish(rest); break;
                 default: Console.WriteLine("Unknown command: " + command); break;
             }
         }
@@ -120,6 +138,44 @@ namespace Welravia.Example
             var other = Require(otherPath);
             var collider = other.GetComponent<Collider2D>() ?? other.AddComponent<BoxCollider2D>();
             Require(path).SendMessage(kind == "stay" ? "OnTriggerStay2D" : "OnTriggerEnter2D", collider);
+        }
+
+        /// <summary>Publishes a command or event, its public fields and properties set from the json.</summary>
+        public static object Publish(string text)
+        {
+            var parts = text.Split(new[] { ' ' }, 2);
+            var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+                .FirstOrDefault(t => (t.Name == parts[0] || t.FullName == parts[0]) && !t.IsAbstract && !t.IsGenericTypeDefinition && !t.IsNested)
+                ?? throw new ArgumentException("No type " + parts[0]);
+            var json = parts.Length > 1 ? JsonDocument.Parse(parts[1]).RootElement : default(JsonElement);
+            var evt = Build(type, json);
+            uFrameKernel.Publish(evt);
+            return evt;
+        }
+
+        static object Build(Type type, JsonElement json)
+        {
+            var obj = Activator.CreateInstance(type);
+            if (json.ValueKind != JsonValueKind.Object) return obj;
+            foreach (var p in json.EnumerateObject())
+            {
+                var f = type.GetField(p.Name, BindingFlags.Public | BindingFlags.Instance);
+                var prop = type.GetProperty(p.Name, BindingFlags.Public | BindingFlags.Instance);
+                var memberType = f?.FieldType ?? prop?.PropertyType ?? throw new ArgumentException("No member " + p.Name + " on " + type.Name);
+                var value = Value(memberType, p.Value);
+                if (f != null) f.SetValue(obj, value); else prop.SetValue(obj, value);
+            }
+            return obj;
+        }
+
+        /// <summary>A value from json: an enum by name, a record by its key, a nested object by its fields.</summary>
+        static object Value(Type type, JsonElement v)
+        {
+            if (type.IsEnum) return Enum.Parse(type, v.ToString(), true);
+            if (type == typeof(string)) return v.ToString();
+            if (v.ValueKind == JsonValueKind.String && type.GetConstructor(new[] { typeof(string) }) != null) return Activator.CreateInstance(type, v.GetString());
+            if (v.ValueKind == JsonValueKind.Object) return Build(type, v);
+            return v.Deserialize(type);
         }
 
         static void Show(string path)

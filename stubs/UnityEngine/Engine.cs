@@ -163,12 +163,16 @@ namespace UnityEngine
             else o.destroyed = true;
         }
 
+        /// <summary>Raised for each component as it is destroyed.</summary>
+        public static event Action<Component> ComponentDestroyed;
+
         static void Kill(Component c)
         {
             if (c.destroyed) return;
             Disable(c);
             if (c.awoken) Send(c, "OnDestroy", null);
             c.destroyed = true;
+            ComponentDestroyed?.Invoke(c);
         }
 
         /// <summary>Unloads everything and resets time and input: a fresh start, for tests.</summary>

@@ -170,4 +170,4 @@ namespace UnityEngine.Serialization
     public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }
 
-namespace UnityEngine.Experimental.Rendering { }
+namespace UnityEngine.Experimental.Rendering { internal class NamespaceMarker { } }
