@@ -1,0 +1,28 @@
+using System.Linq;
+using PixelCrushers.DialogueSystem;
+
+namespace Welravia
+{
+    public static partial class MMTools
+    {
+        public static bool IsNullOrEmptyOrNil(string value)
+        {
+            return value.IsNullOrEmptyOrNil();
+        }
+
+        public static T ConvertStringToEnum<T>(string value)
+        {
+            return value.ConvertStringToEnum<T>();
+        }
+
+        /// <summary>
+        /// Endings are the quests of the "Ending" group; each one that succeeded counts once.
+        /// </summary>
+        public static int GetEndingCount()
+        {
+            return DialogueManager.MasterDatabase.items.Count(item =>
+                DialogueLua.GetQuestField(item.Name, "Group").AsString == DSHelper.EndingGroup &&
+                QuestLog.GetQuestState(item.Name) == QuestState.Success);
+        }
+    }
+}

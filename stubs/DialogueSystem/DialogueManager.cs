@@ -1,0 +1,109 @@
+// Stand-in for the Dialogue System's manager and runtime pieces (DialogueManager,
+// DialogueSystemController, ConversationState, Subtitle, DialogueEntry, BarkHistory, BarkOrder,
+// OverrideActorName, TextMeshProBarkUI, SequencerCommand). The database and its Lua tables load on
+// first use; running conversations and barks is a plain stand-in. PlaySequence("Name(a, b)") adds
+// the component SequencerCommandName with those parameters to the sequencer object, where Unity's
+// messages run it; its Stop() destroys it.
+using System.Linq;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+namespace PixelCrushers.DialogueSystem
+{
+    public static class DialogueManager
+    {
+        static DialogueDatabase database;
+        static readonly DialogueSystemController instance = new DialogueSystemController();
+        static readonly DatabaseManager databaseManager = new DatabaseManager();
+        static GameObject sequencer;
+
+        public static DialogueSystemController Instance { get { return instance; } }
+        public static DialogueDatabase MasterDatabase { get { EnsureLoaded(); return database; } }
+        public static DatabaseManager DatabaseManager { get { return databaseManager; } }
+
+        /// <summary>The conversation line showing now; null when no conversation runs.</summary>
+        public static ConversationState CurrentConversationState { get; private set; }
+
+        public static void StopConversation() { CurrentConversationState = null; }
+
+        internal static void EnsureLoaded() { if (database == null) ResetDatabase(DatabaseResetOptions.RevertToDefault); }
+
+        /// <summary>Reads Resources/DialogueDatabase.json again and refills Lua from it: the database's initial state.</summary>
+        public static void ResetDatabase(DatabaseResetOptions databaseResetOptions)
+        {
+            database = DialogueDatabase.FromJson(Resources.Load<TextAsset>("DialogueDatabase").text);
+            Lua.Load(database);
+        }
+
+        /// <summary>Runs each "Name(a, b)" of the sequence (';'-separated) as the component SequencerCommandName.</summary>
+        public static void PlaySequence(string sequence)
+        {
+            if (!sequencer)
+            {
+                sequencer = new GameObject("Sequencer");
+                Object.DontDestroyOnLoad(sequencer);
+            }
+            foreach (Match m in Regex.Matches(sequence, @"(\w+)\s*\(([^)]*)\)"))
+            {
+                var type = Prefabs.FindType("SequencerCommand" + m.Groups[1].Value, typeof(SequencerCommand));
+                if (type == null)
+                {
+                    Debug.LogWarning("Dialogue System: Can't find a sequencer command named " + m.Groups[1].Value + "()");
+                    continue;
+                }
+                var args = m.Groups[2].Value.Trim();
+                var command = (SequencerCommand)sequencer.AddComponent(type);
+                command.parameters = args.Length == 0 ? new string[0] : args.Split(',').Select(a => a.Trim()).ToArray();
+            }
+        }
+    }
+
+    public class DialogueSystemController
+    {
+        public DialogueDatabase MasterDatabase { get { return DialogueManager.MasterDatabase; } }
+    }
+
+    public class ConversationState { public Subtitle subtitle; }
+    public class Subtitle { public DialogueEntry dialogueEntry; }
+    public class DialogueEntry { public int id, conversationID; }
+
+    public enum BarkOrder { Sequential }
+
+    public class BarkHistory
+    {
+        internal readonly BarkOrder order;
+        public BarkHistory(BarkOrder order) { this.order = order; }
+    }
+
+    /// <summary>Names the actor on its GameObject; only its presence is used here.</summary>
+    public class OverrideActorName : MonoBehaviour { }
+
+    /// <summary>A sequencer command: its parameters come from the sequence text.</summary>
+    public class SequencerCommand : MonoBehaviour
+    {
+        internal string[] parameters = new string[0];
+
+        protected string GetParameter(int i, string defaultValue = null) { return i < parameters.Length ? parameters[i] : defaultValue; }
+        protected int GetParameterAsInt(int i, int defaultValue = 0)
+        {
+            return int.TryParse(GetParameter(i), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
+        }
+        protected float GetParameterAsFloat(int i, float defaultValue = 0)
+        {
+            return float.TryParse(GetParameter(i), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
+        }
+        protected void Stop() { Destroy(this); }
+    }
+}
+
+namespace PixelCrushers.DialogueSystem.TextMeshPro
+{
+    /// <summary>A character's bark bubble: shown and hidden with its GameObject.</summary>
+    public class TextMeshProBarkUI : MonoBehaviour
+    {
+        public bool IsPlaying { get; private set; }
+        public void Show() { gameObject.SetActive(true); }
+        public void Hide() { gameObject.SetActive(false); }
+    }
+}
