@@ -93,6 +93,12 @@ namespace Welravia.Example
                 case "trigger": Trigger(args[0], args[1], args[2]); break;
                 case "show": Show(rest); break;
                 case "publish": Publish(rest); break;
+                case "sequence": PixelCrushers.DialogueSystem.DialogueManager.PlaySequence(rest); break;
+                case "lua": Console.WriteLine(PixelCrushers.DialogueSystem.Lua.Run(rest).AsString); break;
+                case "touch":
+                    HedgehogTeam.EasyTouch.EasyTouch.Raise(new Vector2(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture)),
+                        args.Length > 2 ? Require(args[2]) : null);
+                    break;
                 default: Console.WriteLine("Unknown command: " + command); break;
             }
         }
@@ -149,7 +155,7 @@ namespace Welravia.Example
                 ?? throw new ArgumentException("No type " + parts[0]);
             var json = parts.Length > 1 ? JsonDocument.Parse(parts[1]).RootElement : default(JsonElement);
             var evt = Build(type, json);
-            uFrameKernel.Publish(evt);
+            uFrameKernel.EventAggregator.Publish(evt);
             return evt;
         }
 
@@ -183,8 +189,8 @@ namespace Welravia.Example
             var go = Find(path);
             if (go == null) { Console.WriteLine(path + ": not found"); return; }
             var parts = new List<string> { "active=" + go.activeInHierarchy, "position=" + go.transform.position };
-            var text = go.GetComponent<Text>();
-            if (text != null) parts.Add("text=\"" + text.text + "\"");
+            var text = go.GetComponent<Text>()?.text ?? go.GetComponent<TMPro.TMP_Text>()?.text;
+            if (text != null) parts.Add("text=\"" + text + "\"");
             var selectable = go.GetComponent<Selectable>();
             if (selectable != null) parts.Add("interactable=" + selectable.interactable);
             var toggle = go.GetComponent<UnityEngine.UI.Toggle>();

@@ -27,4 +27,12 @@ public static partial class StringExtension
     {
         return (T)Enum.Parse(typeof(T), value);
     }
+
+    /// <summary>
+    /// True when the list, joined with the separators, holds that exact item (not just a part of one).
+    /// </summary>
+    public static bool Contains(this string value, char[] separators, string item)
+    {
+        return Array.IndexOf(value.Split(separators), item) >= 0;
+    }
 }

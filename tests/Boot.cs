@@ -19,6 +19,8 @@ namespace Welravia.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
             PlayerPrefs.Reload();
             Engine.Reset();
+            PixelCrushers.DialogueSystem.Localization.Language = "";
+            PixelCrushers.DialogueSystem.DialogueManager.ResetDatabase(PixelCrushers.DialogueSystem.DatabaseResetOptions.RevertToDefault);
             Console.SetOut(output);
         }
 

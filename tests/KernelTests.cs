@@ -35,9 +35,9 @@ namespace Welravia.Tests
             Assert.Contains("Level_03_A loaded through LevelSceneLoader", Log);
 
             var settings = new MainMenuSceneSettings();
-            uFrameKernel.Publish(new LoadSceneCommand { SceneName = "MainMenuScene", Settings = settings });
+            uFrameKernel.EventAggregator.Publish(new LoadSceneCommand { SceneName = "MainMenuScene", Settings = settings });
             foreach (var name in new[] { "ChapterScene", "EndingScene", "LoadingScene", "ExperimentJournalScene" })
-                uFrameKernel.Publish(new LoadSceneCommand { SceneName = name });
+                uFrameKernel.EventAggregator.Publish(new LoadSceneCommand { SceneName = name });
             Engine.Frames(2);
             Assert.Same(settings, Object.FindObjectOfType<MainMenuScene>().Settings);
             Assert.Null(Object.FindObjectOfType<ChapterScene>().Settings);
@@ -102,11 +102,11 @@ namespace Welravia.Tests
             var owner = new GameObject("Owner").AddComponent<Owner>();
             uFrameKernel.EventAggregator.GetEvent<KernelLoadedEvent>().Subscribe(e => heard.Add(e)).DisposeWith(owner);
             uFrameKernel.EventAggregator.GetEvent<SceneAwakeEvent>().Subscribe(e => heard.Add(e));
-            uFrameKernel.Publish(new KernelLoadedEvent());
+            uFrameKernel.EventAggregator.Publish(new KernelLoadedEvent());
             Assert.Single(heard);
             Object.Destroy(owner.gameObject);
             Engine.Frame();
-            uFrameKernel.Publish(new KernelLoadedEvent());
+            uFrameKernel.EventAggregator.Publish(new KernelLoadedEvent());
             Assert.Single(heard);
 
             var order = new List<string>();

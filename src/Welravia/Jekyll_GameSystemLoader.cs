@@ -14,6 +14,7 @@ namespace Welravia {
         
         public override void Load() {
             base.Load();
+            GameDataEditor.GDEDataManager.Init("gde_data");
         }
     }
 }

@@ -22,6 +22,15 @@ namespace PixelCrushers.DialogueSystem
         /// <summary>A fresh environment holding the database's tables.</summary>
         internal static void Load(DialogueDatabase db)
         {
+            if (env == null)
+            {
+                // MoonSharp takes the engine stand-in's UnityEngine types for Unity and prints that its
+                // Unity script loader failed; scripts are never loaded from files here, so it is muted.
+                var console = System.Console.Out;
+                System.Console.SetOut(System.IO.TextWriter.Null);
+                try { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Script).TypeHandle); }
+                finally { System.Console.SetOut(console); }
+            }
             env = new Script(CoreModules.Preset_SoftSandbox);
             var variables = new Table(env);
             foreach (var v in db.variables) variables[DialogueLua.Key(v.Key)] = ToLua(v.Value);

@@ -25,8 +25,7 @@ namespace uFrame.Kernel
         public IObservable<TEvent> GetEvent<TEvent>() { return Subject<TEvent>(); }
         public void Publish<TEvent>(TEvent evt) { Publish(evt == null ? typeof(TEvent) : evt.GetType(), evt); }
 
-        /// <summary>Publishes an event under its runtime type (the host's publish command).</summary>
-        public void Publish(Type type, object evt)
+        void Publish(Type type, object evt)
         {
             if (!subjects.TryGetValue(type, out var s)) return;
             s.GetType().GetMethod("OnNext").Invoke(s, new[] { evt });
@@ -43,7 +42,7 @@ namespace uFrame.Kernel
     public class uFrameComponent : MonoBehaviour
     {
         public IEventAggregator EventAggregator { get { return uFrameKernel.EventAggregator; } }
-        public void Publish(object evt) { uFrameKernel.Publish(evt); }
+        public void Publish(object evt) { uFrameKernel.EventAggregator.Publish(evt); }
         public IObservable<TEvent> OnEvent<TEvent>() { return uFrameKernel.EventAggregator.GetEvent<TEvent>(); }
     }
 
@@ -74,8 +73,7 @@ namespace uFrame.Kernel
         {
             get { return eventAggregator ?? (eventAggregator = Container.Resolve<IEventAggregator>() ?? new EventAggregator()); }
         }
-        public static void Publish(object evt) { ((EventAggregator)EventAggregator).Publish(evt.GetType(), evt); }
-        void Publish<T>(T evt) { EventAggregator.Publish(evt); }
+        public void Publish(object evt) { EventAggregator.Publish(evt); }
 
         public List<SystemServiceMonoBehavior> Services { get; } = new List<SystemServiceMonoBehavior>();
 
@@ -115,7 +113,7 @@ namespace uFrame.Kernel
             foreach (var service in Services) yield return StartCoroutine(service.SetupAsync());
             IsKernelLoaded = true;
             Debug.Log("[uFrameKernel] Kernel loaded");
-            Publish(new KernelLoadedEvent { Kernel = this });
+            EventAggregator.Publish(new KernelLoadedEvent { Kernel = this });
         }
 
         void OnDestroy()

@@ -60,7 +60,7 @@ namespace uFrame.MVVM
             return vm;
         }
 
-        public void Publish(object evt) { uFrameKernel.Publish(evt); }
+        public void Publish(object evt) { uFrameKernel.EventAggregator.Publish(evt); }
         public IObservable<TEvent> OnEvent<TEvent>() { return EventAggregator.GetEvent<TEvent>(); }
     }
 
@@ -114,7 +114,7 @@ namespace uFrame.MVVM.ViewModels
         public IEventAggregator Aggregator { get; set; }
         public string Identifier { get; set; }
         public virtual void Bind() { }
-        public void Publish(object evt) { uFrameKernel.Publish(evt); }
+        public void Publish(object evt) { uFrameKernel.EventAggregator.Publish(evt); }
     }
 
     /// <summary>An observable property: subscribers hear each change of value.</summary>
