@@ -3,9 +3,11 @@ namespace Welravia {
     using uFrame.Kernel;
     using UnityEngine;
     using UniRx;
+    using uFrame.MVVM;
 
     /// <summary>
-    /// Generated loader base; Load registers nothing here.
+    /// Generated loader base; Load registers the controllers, the view-model managers and the
+    /// named view models.
     /// </summary>
     public class Jekyll_GameSystemLoaderBase : SystemLoader {
         
@@ -13,6 +15,9 @@ namespace Welravia {
         }
         
         public override void Load() {
+            var gameManagerController = new GameManagerController();
+            Container.RegisterController(gameManagerController);
+            Container.RegisterViewModel(gameManagerController.CreateGameManager(), "GameManager");
         }
     }
 }

@@ -87,6 +87,13 @@ namespace GameDataEditor
         public static void ResetToDefault(string key, string field) { PlayerPrefs.DeleteKey(SavedKey(key, field)); }
 
         public static void Save() { PlayerPrefs.Save(); }
+
+        /// <summary>Drops every saved value of the file's items, so the file's values show again.</summary>
+        public static void ClearSaved()
+        {
+            foreach (var item in dataDictionary)
+                foreach (var field in item.Value.Keys) ResetToDefault(item.Key, field);
+        }
     }
 
     public static class GDEExtensionMethods

@@ -5,6 +5,14 @@ namespace Welravia
 {
     public static partial class MMTools
     {
+        /// <summary>
+        /// The game manager view model registered as "GameManager"; null before the kernel loads.
+        /// </summary>
+        public static GameManagerViewModel GameManager
+        {
+            get { return uFrame.Kernel.uFrameKernel.Container.Resolve<GameManagerViewModel>("GameManager"); }
+        }
+
         public static bool IsNullOrEmptyOrNil(string value)
         {
             return value.IsNullOrEmptyOrNil();

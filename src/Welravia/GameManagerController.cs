@@ -1,0 +1,120 @@
+namespace Welravia
+{
+    using System.Collections.Generic;
+    using CodeStage.AntiCheat.ObscuredTypes;
+    using GameDataEditor;
+    using PixelCrushers.DialogueSystem;
+    using uFrame.IOC;
+    using uFrame.Kernel;
+    using uFrame.MVVM;
+    using uFrame.MVVM.ViewModels;
+    using UniRx;
+    using UnityEngine;
+
+    /// <summary>
+    /// Keeps the game status, runs the actions waiting for Normal, turns scene transitions into
+    /// scene loads, and loads, saves and resets the game's data.
+    /// </summary>
+    public class GameManagerController : Controller
+    {
+        public const string KEY_DS_DATA = "Key_DSData";
+
+        readonly Stack<GameStatus> _prevStatusStack = new Stack<GameStatus>();
+        readonly List<NormalStatusActionInfo> _normalStatusActions = new List<NormalStatusActionInfo>();
+
+        [Inject("GameManager")]
+        public GameManagerViewModel GameManager { get; set; }
+
+        public override ViewModel CreateEmpty()
+        {
+            return new GameManagerViewModel(EventAggregator);
+        }
+
+        public virtual GameManagerViewModel CreateGameManager()
+        {
+            return (GameManagerViewModel)Create("GameManager");
+        }
+
+        public override void Setup()
+        {
+            base.Setup();
+            OnEvent<GameStatusChangeCommand>().Subscribe(command =>
+            {
+                _prevStatusStack.Push(GameManager.GameStatus);
+                ChangeStatus(command.NextStatus);
+            });
+            OnEvent<GameStatusChangeToPrevStatusCommand>().Subscribe(command =>
+            {
+                if (_prevStatusStack.Count == 0)
+                {
+                    Debug.LogWarning("No status to go back to. prevPopupType : " + command.PrevPopupType);
+                    return;
+                }
+                ChangeStatus(_prevStatusStack.Pop());
+            });
+            OnEvent<AddActionToNormalStatusActionCommand>().Subscribe(command => _normalStatusActions.Add(command.NormalStatusActionInfo));
+            OnEvent<RemoveItemInGameManagerCollectionCommand>().Subscribe(command =>
+                (command.CollectionType == CollectionType.Character ? GameManager.CharacterCollection : GameManager.ItemCollection).Remove(command.Item));
+            OnEvent<SceneTransitionCommand>().Subscribe(SceneTransition);
+            OnEvent<KernelLoadedEvent>().Subscribe(_ => LoadAllData());
+            OnEvent<LoadAllDataCommand>().Subscribe(_ => LoadAllData());
+            OnEvent<SaveAllDataCommand>().Subscribe(_ => SaveAllData());
+            OnEvent<ResetAllDataCommand>().Subscribe(ResetAllData);
+        }
+
+        /// <summary>
+        /// Sets the status and announces it; when it becomes Normal, the waiting actions run once.
+        /// </summary>
+        public virtual void ChangeStatus(GameStatus nextStatus)
+        {
+            var prevStatus = GameManager.GameStatus;
+            GameManager.GameStatus = nextStatus;
+            Debug.LogFormat("[GameStatusChanged] {0} -> {1}", prevStatus, nextStatus);
+            Publish(new GameStatusChangedEvent { Status = nextStatus, PrevStatus = prevStatus });
+            if (nextStatus != GameStatus.Normal) return;
+            var actions = _normalStatusActions.ToArray();
+            _normalStatusActions.Clear();
+            foreach (var info in actions)
+            {
+                Debug.Log("[NormalStatusAction] " + info.NormalStatusActionType);
+                info.Action();
+            }
+        }
+
+        public virtual void SceneTransition(SceneTransitionCommand command)
+        {
+            Debug.LogFormat("[SceneTransition] {0} -> {1}", command.UnloadSceneName, command.LoadSceneName);
+            if (!string.IsNullOrEmpty(command.UnloadSceneName))
+                Publish(new UnloadSceneCommand { SceneName = command.UnloadSceneName });
+            DialogueLua.SetVariable("CurSceneName", command.LoadSceneName);
+            Publish(new LoadSceneCommand { SceneName = command.LoadSceneName, Settings = command.SceneSettings });
+        }
+
+        /// <summary>
+        /// Applies the saved story state, when there is one.
+        /// </summary>
+        public virtual void LoadAllData()
+        {
+            if (ObscuredPrefs.HasKey(KEY_DS_DATA))
+                PersistentDataManager.ApplySaveData(ObscuredPrefs.GetString(KEY_DS_DATA));
+            Debug.Log("[LoadAllData] Completed");
+            Publish(new LoadGameDataEvent { State = LoadGameDataEventState.Completed });
+        }
+
+        public virtual void SaveAllData()
+        {
+            ObscuredPrefs.SetString(KEY_DS_DATA, PersistentDataManager.GetSaveData());
+            GDEDataManager.Save();
+            Debug.Log("[SaveAllData] Completed");
+        }
+
+        public virtual void ResetAllData(ResetAllDataCommand command)
+        {
+            ObscuredPrefs.DeleteKey(KEY_DS_DATA);
+            GDEDataManager.ClearSaved();
+            DialogueManager.ResetDatabase(DatabaseResetOptions.RevertToDefault);
+            Debug.Log("[ResetAllData] debugMode : " + command.DebugMode);
+            Publish(new ResetGameDataCommand());
+        }
+    }
+}
