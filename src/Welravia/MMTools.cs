@@ -13,6 +13,11 @@ namespace Welravia
             get { return uFrame.Kernel.uFrameKernel.Container.Resolve<GameManagerViewModel>("GameManager"); }
         }
 
+        public static bool IsInternetConnected()
+        {
+            return UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable;
+        }
+
         public static bool IsNullOrEmptyOrNil(string value)
         {
             return value.IsNullOrEmptyOrNil();
