@@ -93,7 +93,8 @@ namespace PixelCrushers.DialogueSystem
         {
             return float.TryParse(GetParameter(i), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
         }
-        protected void Stop() { Destroy(this); }
+        /// <summary>Ends the command: it is removed at once, so nothing it listens to reaches it again.</summary>
+        protected void Stop() { DestroyImmediate(this); }
     }
 }
 
