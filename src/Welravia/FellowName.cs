@@ -6,5 +6,6 @@ namespace Welravia
     public enum FellowName
     {
         Utterson,
+        Lanyon,
     }
 }

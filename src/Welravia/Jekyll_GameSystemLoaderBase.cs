@@ -18,6 +18,26 @@ namespace Welravia {
             var gameManagerController = new GameManagerController();
             Container.RegisterController(gameManagerController);
             Container.RegisterViewModel(gameManagerController.CreateGameManager(), "GameManager");
+            Container.RegisterController(new BaseObjectController());
+            Container.RegisterController(new BaseCharacterController());
+            Container.RegisterController(new BasePlayerController());
+            Container.RegisterController(new BaseNPCController());
+            Container.RegisterController(new NPCController());
+            Container.RegisterController(new BaseItemController());
+            Container.RegisterController(new ItemController());
+            Container.RegisterController(new BaseEventTileController());
+            Container.RegisterController(new EventTileController());
+            Container.RegisterController(new BasePortalController());
+            Container.RegisterViewModelManager(new ViewModelManager<BaseObjectViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<BaseCharacterViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<BasePlayerViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<BaseNPCViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<NPCViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<BaseItemViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<ItemViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<BaseEventTileViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<EventTileViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<BasePortalViewModel>());
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using PixelCrushers.DialogueSystem;
+using UnityEngine;
 
 namespace Welravia
 {
@@ -11,6 +12,25 @@ namespace Welravia
         public static GameManagerViewModel GameManager
         {
             get { return uFrame.Kernel.uFrameKernel.Container.Resolve<GameManagerViewModel>("GameManager"); }
+        }
+
+        /// <summary>
+        /// The player's view among the game manager's characters; null when there is none.
+        /// </summary>
+        public static BasePlayerView Player
+        {
+            get { return GameManager.CharacterCollection.Where(go => go != null).Select(go => go.GetComponent<BasePlayerView>()).FirstOrDefault(view => view != null); }
+        }
+
+        /// <summary>
+        /// A character or an item by its name from the game manager's collections; other objects
+        /// by their name in the loaded scenes.
+        /// </summary>
+        public static GameObject GetObject(ObjectType type, string name)
+        {
+            var collection = type == ObjectType.Character ? GameManager.CharacterCollection : type == ObjectType.Item ? GameManager.ItemCollection : null;
+            if (collection == null) return GameObject.Find(name);
+            return collection.FirstOrDefault(go => go != null && go.name == name);
         }
 
         public static bool IsNullOrEmptyOrNil(string value)

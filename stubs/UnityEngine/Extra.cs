@@ -1,7 +1,7 @@
 // Stand-in for the engine types the kits' callers need beyond the core stand-in: Screen and
 // Camera.ScreenToWorldPoint (an orthographic camera: the screen's height spans twice its
 // orthographicSize), LayerMask.LayerToName, Animator triggers, PolygonCollider2D,
-// RectTransform.anchoredPosition3D and Vector4.
+// RectTransform.anchoredPosition3D, Vector4, the unit Vector2s and Debug.LogFormat with a context.
 using System;
 using System.Collections.Generic;
 
@@ -58,5 +58,18 @@ namespace UnityEngine
     {
         public float x, y, z, w;
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+    }
+
+    public partial struct Vector2
+    {
+        public static Vector2 up { get { return new Vector2(0, 1); } }
+        public static Vector2 down { get { return new Vector2(0, -1); } }
+        public static Vector2 left { get { return new Vector2(-1, 0); } }
+        public static Vector2 right { get { return new Vector2(1, 0); } }
+    }
+
+    public static partial class Debug
+    {
+        public static void LogFormat(Object context, string format, params object[] args) { Log(string.Format(format, args)); }
     }
 }

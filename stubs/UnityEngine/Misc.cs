@@ -8,7 +8,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public static class Debug
+    public static partial class Debug
     {
         public static bool isDebugBuild = true;
         public static void Log(object message) { Console.WriteLine(message); }

@@ -1,0 +1,6 @@
+namespace Welravia
+{
+    public class ItemController : ItemControllerBase
+    {
+    }
+}
