@@ -161,7 +161,9 @@ namespace Welravia.Example
 
         static object Build(Type type, JsonElement json)
         {
-            var obj = Activator.CreateInstance(type);
+            var ctor = type.IsValueType ? null : type.GetConstructors().OrderBy(c => c.GetParameters().Length).First();
+            var obj = ctor == null ? Activator.CreateInstance(type)
+                : ctor.Invoke(ctor.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
             if (json.ValueKind != JsonValueKind.Object) return obj;
             foreach (var p in json.EnumerateObject())
             {

@@ -18,6 +18,10 @@ namespace Welravia {
             var gameManagerController = new GameManagerController();
             Container.RegisterController(gameManagerController);
             Container.RegisterViewModel(gameManagerController.CreateGameManager(), "GameManager");
+            Container.RegisterViewModelManager(new ViewModelManager<BaseUIViewModel>());
+            Container.RegisterController(new BaseUIController());
+            Container.RegisterViewModelManager(new ViewModelManager<BasePopupUIViewModel>());
+            Container.RegisterController(new BasePopupUIController());
         }
     }
 }

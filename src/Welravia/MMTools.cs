@@ -13,6 +13,19 @@ namespace Welravia
             get { return uFrame.Kernel.uFrameKernel.Container.Resolve<GameManagerViewModel>("GameManager"); }
         }
 
+        /// <summary>
+        /// The time left, on the clock, of a period of the minutes begun at start; negative once over.
+        /// </summary>
+        public static System.TimeSpan GetTimeRemainingTimespan(System.DateTime start, int minutes)
+        {
+            return start.AddMinutes(minutes) - System.DateTime.Now;
+        }
+
+        public static bool IsTimeOver(System.DateTime start, int minutes)
+        {
+            return GetTimeRemainingTimespan(start, minutes) <= System.TimeSpan.Zero;
+        }
+
         public static bool IsNullOrEmptyOrNil(string value)
         {
             return value.IsNullOrEmptyOrNil();

@@ -22,17 +22,6 @@ namespace uFrame.MVVM
         void Deserialize(string json);
     }
 
-    public interface IViewModelManager
-    {
-        void Add(ViewModel viewModel);
-        void Remove(ViewModel viewModel);
-    }
-
-    public interface IViewModelManager<T> : IViewModelManager where T : ViewModel
-    {
-        IEnumerable<T> ViewModels { get; }
-    }
-
     public class ViewModelManager<T> : IViewModelManager<T> where T : ViewModel
     {
         readonly List<T> viewModels = new List<T>();
@@ -103,6 +92,17 @@ namespace uFrame.MVVM
 
 namespace uFrame.MVVM.ViewModels
 {
+    public interface IViewModelManager
+    {
+        void Add(ViewModel viewModel);
+        void Remove(ViewModel viewModel);
+    }
+
+    public interface IViewModelManager<T> : IViewModelManager where T : ViewModel
+    {
+        IEnumerable<T> ViewModels { get; }
+    }
+
     public class ViewModel
     {
         public ViewModel(IEventAggregator aggregator)
