@@ -3,6 +3,7 @@ using System.Linq;
 using PolyNav;
 using uFrame.Kernel;
 using uFrame.MVVM;
+using uFrame.MVVM.ViewModels;
 using UniRx;
 using UnityEngine;
 using Xunit;

@@ -38,6 +38,10 @@ namespace Welravia {
             Container.RegisterViewModelManager(new ViewModelManager<BaseEventTileViewModel>());
             Container.RegisterViewModelManager(new ViewModelManager<EventTileViewModel>());
             Container.RegisterViewModelManager(new ViewModelManager<BasePortalViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<BaseUIViewModel>());
+            Container.RegisterController(new BaseUIController());
+            Container.RegisterViewModelManager(new ViewModelManager<BasePopupUIViewModel>());
+            Container.RegisterController(new BasePopupUIController());
         }
     }
 }
