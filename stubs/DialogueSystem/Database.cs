@@ -1,7 +1,8 @@
 // Stand-in for the Dialogue System's dialogue database (DialogueDatabase, Asset, Actor, Item,
-// Location, Conversation, DatabaseManager, DatabaseResetOptions), read from the plain JSON file
-// Resources/DialogueDatabase.json: {"version", "variables": {name: value}, "actors", "items",
-// "locations", "conversations": [{field: value, ...}]}. Quests are items, as in the kit.
+// Location, Conversation, DialogueEntry, DatabaseManager, DatabaseResetOptions), read from the plain
+// JSON file Resources/DialogueDatabase.json: {"version", "variables": {name: value}, "actors",
+// "items", "locations", "conversations": [{field: value, ..., "entries": [{"ID", "Conditions" (Lua),
+// field: value, ...}]}]}. Quests are items, as in the kit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,10 +40,25 @@ namespace PixelCrushers.DialogueSystem
         {
             foreach (var e in root.GetProperty(name).EnumerateArray())
             {
-                var asset = new T();
-                foreach (var p in e.EnumerateObject()) asset.fields[p.Name] = Value(p.Value);
+                var asset = Read<T>(e);
+                if (asset is Conversation c && e.TryGetProperty("entries", out var entries))
+                    foreach (var d in entries.EnumerateArray())
+                    {
+                        var entry = Read<DialogueEntry>(d);
+                        entry.id = Convert.ToInt32(entry.Lookup("ID"), CultureInfo.InvariantCulture);
+                        entry.conversationID = c.id;
+                        entry.conditionsString = entry.Lookup("Conditions") as string;
+                        c.dialogueEntries.Add(entry);
+                    }
                 list.Add(asset);
             }
+        }
+
+        static T Read<T>(JsonElement e) where T : Asset, new()
+        {
+            var asset = new T();
+            foreach (var p in e.EnumerateObject()) asset.fields[p.Name] = Value(p.Value);
+            return asset;
         }
 
         static object Value(JsonElement e)
@@ -64,6 +80,7 @@ namespace PixelCrushers.DialogueSystem
         internal readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
         public string Name { get { return Lookup("Name") as string; } }
+        public string LookupValue(string title) { return Lookup(title)?.ToString(); }
         public float LookupFloat(string title)
         {
             var v = Lookup(title);
@@ -78,8 +95,17 @@ namespace PixelCrushers.DialogueSystem
 
     public class Conversation : Asset
     {
+        /// <summary>Its lines in database order.</summary>
+        public readonly List<DialogueEntry> dialogueEntries = new List<DialogueEntry>();
         public string Title { get { return Lookup("Title") as string; } }
         internal int id { get { return Convert.ToInt32(Lookup("ID"), CultureInfo.InvariantCulture); } }
+    }
+
+    /// <summary>A conversation's line; it may be spoken while its Lua condition holds (an empty one always).</summary>
+    public class DialogueEntry : Asset
+    {
+        public int id, conversationID;
+        public string conditionsString;
     }
 
     public class DatabaseManager

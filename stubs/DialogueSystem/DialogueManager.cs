@@ -1,9 +1,11 @@
 // Stand-in for the Dialogue System's manager and runtime pieces (DialogueManager,
-// DialogueSystemController, ConversationState, Subtitle, DialogueEntry, BarkHistory, BarkOrder,
+// DialogueSystemController, ConversationState, Subtitle, BarkHistory, BarkOrder,
 // OverrideActorName, TextMeshProBarkUI, SequencerCommand). The database and its Lua tables load on
 // first use; running conversations and barks is a plain stand-in. PlaySequence("Name(a, b)") adds
 // the component SequencerCommandName with those parameters to the sequencer object, where Unity's
-// messages run it; its Stop() destroys it.
+// messages run it; its Stop() destroys it. Bark writes the line to standard output and sends the
+// speaker OnBarkStart, then OnBarkEnd BarkDuration seconds later.
+using System.Collections;
 using System.Linq;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -36,14 +38,53 @@ namespace PixelCrushers.DialogueSystem
             Lua.Load(database);
         }
 
+        static GameObject Sequencer
+        {
+            get
+            {
+                if (!sequencer)
+                {
+                    sequencer = new GameObject("Sequencer");
+                    Object.DontDestroyOnLoad(sequencer);
+                    sequencer.AddComponent<BarkRunner>();
+                }
+                return sequencer;
+            }
+        }
+
+        /// <summary>How long a bark stays up.</summary>
+        public const float BarkDuration = 2f;
+
+        /// <summary>
+        /// The speaker barks the conversation's next line whose condition holds, in the history's
+        /// order; with none, nothing is barked.
+        /// </summary>
+        public static void Bark(string conversationTitle, Transform speaker, BarkHistory barkHistory)
+        {
+            var conversation = MasterDatabase.GetConversation(conversationTitle);
+            var lines = conversation == null ? new DialogueEntry[0] : conversation.dialogueEntries.Where(e => Lua.IsTrue(e.conditionsString)).ToArray();
+            if (lines.Length == 0)
+            {
+                Debug.LogWarning("Dialogue System: " + speaker.name + " has no valid bark in " + conversationTitle);
+                return;
+            }
+            Sequencer.GetComponent<BarkRunner>().StartCoroutine(Barking(speaker, lines[barkHistory.index++ % lines.Length]));
+        }
+
+        static IEnumerator Barking(Transform speaker, DialogueEntry line)
+        {
+            speaker.SendMessage("OnBarkStart", speaker);
+            Debug.Log("Bark " + speaker.name + ": " + line.LookupValue("Dialogue Text"));
+            yield return new WaitForSeconds(BarkDuration);
+            if (speaker) speaker.SendMessage("OnBarkEnd", speaker);
+        }
+
+        class BarkRunner : MonoBehaviour { }
+
         /// <summary>Runs each "Name(a, b)" of the sequence (';'-separated) as the component SequencerCommandName.</summary>
         public static void PlaySequence(string sequence)
         {
-            if (!sequencer)
-            {
-                sequencer = new GameObject("Sequencer");
-                Object.DontDestroyOnLoad(sequencer);
-            }
+            var sequencer = Sequencer;
             foreach (Match m in Regex.Matches(sequence, @"(\w+)\s*\(([^)]*)\)"))
             {
                 var type = Prefabs.FindType("SequencerCommand" + m.Groups[1].Value, typeof(SequencerCommand));
@@ -66,13 +107,13 @@ namespace PixelCrushers.DialogueSystem
 
     public class ConversationState { public Subtitle subtitle; }
     public class Subtitle { public DialogueEntry dialogueEntry; }
-    public class DialogueEntry { public int id, conversationID; }
 
     public enum BarkOrder { Sequential }
 
     public class BarkHistory
     {
         internal readonly BarkOrder order;
+        internal int index;
         public BarkHistory(BarkOrder order) { this.order = order; }
     }
 
