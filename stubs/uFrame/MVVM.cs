@@ -207,10 +207,11 @@ namespace uFrame.MVVM.Views
             SetupBindings();
         }
 
-        /// <summary>Gets the view model and binds, once.</summary>
+        /// <summary>Fills the view's [Inject] members, gets the view model and binds, once.</summary>
         public void SetupBindings()
         {
             if (IsBound) return;
+            uFrameKernel.Container.Inject(this);
             var vm = ViewModelObject;
             IsBound = true;
             Bind();
