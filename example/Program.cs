@@ -146,12 +146,12 @@ namespace Welravia.Example
             Require(path).SendMessage(kind == "stay" ? "OnTriggerStay2D" : "OnTriggerEnter2D", collider);
         }
 
-        /// <summary>Publishes a command or event, its public fields and properties set from the json.</summary>
+        /// <summary>Publishes a command or event (a nested one by its full name, Outer+Inner), its public fields and properties set from the json.</summary>
         public static object Publish(string text)
         {
             var parts = text.Split(new[] { ' ' }, 2);
             var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
-                .FirstOrDefault(t => (t.Name == parts[0] || t.FullName == parts[0]) && !t.IsAbstract && !t.IsGenericTypeDefinition && !t.IsNested)
+                .FirstOrDefault(t => (t.Name == parts[0] && !t.IsNested || t.FullName == parts[0]) && !t.IsAbstract && !t.IsGenericTypeDefinition)
                 ?? throw new ArgumentException("No type " + parts[0]);
             var json = parts.Length > 1 ? JsonDocument.Parse(parts[1]).RootElement : default(JsonElement);
             var evt = Build(type, json);

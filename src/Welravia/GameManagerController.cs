@@ -91,10 +91,11 @@ namespace Welravia
         }
 
         /// <summary>
-        /// Applies the saved story state, when there is one.
+        /// Applies the saved story state, when there is one; the store starts with the first load.
         /// </summary>
         public virtual void LoadAllData()
         {
+            new IAPHelper();
             if (ObscuredPrefs.HasKey(KEY_DS_DATA))
                 PersistentDataManager.ApplySaveData(ObscuredPrefs.GetString(KEY_DS_DATA));
             Debug.Log("[LoadAllData] Completed");

@@ -68,7 +68,7 @@ namespace UnityEngine
         public static void Reload() { values = null; }
     }
 
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxEditor, Android, IPhonePlayer, LinuxPlayer }
+    public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxEditor, Android, IPhonePlayer, LinuxPlayer, OSXPlayer }
     public enum SystemLanguage { English, Korean, Japanese, ChineseSimplified, ChineseTraditional, Unknown }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 

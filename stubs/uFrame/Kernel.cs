@@ -74,6 +74,7 @@ namespace uFrame.Kernel
             get { return eventAggregator ?? (eventAggregator = Container.Resolve<IEventAggregator>() ?? new EventAggregator()); }
         }
         public void Publish(object evt) { EventAggregator.Publish(evt); }
+        public IObservable<TEvent> OnEvent<TEvent>() { return EventAggregator.GetEvent<TEvent>(); }
 
         public List<SystemServiceMonoBehavior> Services { get; } = new List<SystemServiceMonoBehavior>();
 

@@ -1,0 +1,106 @@
+using uFrame.Kernel;
+using uFrame.MVVM;
+
+namespace Welravia
+{
+    /// <summary>
+    /// Shows the crown counter.
+    /// </summary>
+    public partial struct ShowCurrencyUICommand : IJSonSerializable
+    {
+        public string Serialize()
+        {
+            var jSONClass = new uFrame.Json.JSONClass();
+            return jSONClass.ToString();
+        }
+
+        public void Deserialize(string json)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Closes the crown counter.
+    /// </summary>
+    public partial struct CloseCurrencyUICommand : IJSonSerializable
+    {
+        public string Serialize()
+        {
+            var jSONClass = new uFrame.Json.JSONClass();
+            return jSONClass.ToString();
+        }
+
+        public void Deserialize(string json)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Shows the SNS reward in the shop.
+    /// </summary>
+    public partial struct ShowSNSRewardCommand : IJSonSerializable
+    {
+        public string Serialize()
+        {
+            var jSONClass = new uFrame.Json.JSONClass();
+            return jSONClass.ToString();
+        }
+
+        public void Deserialize(string json)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Hides the SNS reward in the shop.
+    /// </summary>
+    public partial struct HideSNSRewardCommand : IJSonSerializable
+    {
+        public string Serialize()
+        {
+            var jSONClass = new uFrame.Json.JSONClass();
+            return jSONClass.ToString();
+        }
+
+        public void Deserialize(string json)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Asks for a UI sound effect by its name.
+    /// </summary>
+    public partial struct PlayUIEffectSoundCommand : IJSonSerializable
+    {
+        private string _SoundName;
+
+        public string SoundName
+        {
+            get
+            {
+                return _SoundName;
+            }
+            set
+            {
+                _SoundName = value;
+            }
+        }
+
+        public string Serialize()
+        {
+            var jSONClass = new uFrame.Json.JSONClass();
+            jSONClass.Add("SoundName", new uFrame.Json.JSONData(SoundName));
+            return jSONClass.ToString();
+        }
+
+        public void Deserialize(string json)
+        {
+            var jSONObject = uFrame.Json.JSON.Parse(json);
+            if (jSONObject["SoundName"] != null)
+                SoundName = jSONObject["SoundName"].AsString;
+        }
+    }
+}
+
+namespace WelraviaLib { internal class NamespaceMarker { } }
+namespace Kitae { internal class NamespaceMarker { } }
