@@ -180,18 +180,49 @@ namespace Welravia
     }
 
     /// <summary>
-    /// Published when the debug screens changed the story's conditions.
+    /// Published when the debug screens changed the story's conditions: what kind, and the event.
     /// </summary>
     public partial struct EventConditionDataChangedFromDebugEvent : IJSonSerializable
     {
+        private EventConditionType _EventConditionType;
+        private EventDetailInfo _EventDetailInfo;
+
+        public EventConditionType EventConditionType
+        {
+            get
+            {
+                return _EventConditionType;
+            }
+            set
+            {
+                _EventConditionType = value;
+            }
+        }
+
+        public EventDetailInfo EventDetailInfo
+        {
+            get
+            {
+                return _EventDetailInfo;
+            }
+            set
+            {
+                _EventDetailInfo = value;
+            }
+        }
+
         public string Serialize()
         {
             var jSONClass = new uFrame.Json.JSONClass();
+            jSONClass.Add("EventConditionType", new uFrame.Json.JSONData((int)EventConditionType));
             return jSONClass.ToString();
         }
 
         public void Deserialize(string json)
         {
+            var jSONObject = uFrame.Json.JSON.Parse(json);
+            if (jSONObject["EventConditionType"] != null)
+                EventConditionType = (EventConditionType)jSONObject["EventConditionType"].AsInt;
         }
     }
 }

@@ -38,6 +38,9 @@ namespace Welravia
         public override void Setup()
         {
             base.Setup();
+            // The language the player picked is read back when the game starts.
+            if (ObscuredPrefs.HasKey("Key_Language"))
+                Localization.Language = ObscuredPrefs.GetString("Key_Language");
             OnEvent<GameStatusChangeCommand>().Subscribe(command =>
             {
                 _prevStatusStack.Push(GameManager.GameStatus);

@@ -42,6 +42,10 @@ namespace Welravia {
             Container.RegisterController(new BaseUIController());
             Container.RegisterViewModelManager(new ViewModelManager<BasePopupUIViewModel>());
             Container.RegisterController(new BasePopupUIController());
+            Container.RegisterViewModel(new MainMenuRootViewModel(EventAggregator) { IsFirstMainMenuSinceLogin = true }, "MainMenuRoot");
+            Container.RegisterController(new MenuScreenController());
+            Container.RegisterViewModelManager(new ViewModelManager<GameMessageUIViewModel>());
+            Container.RegisterController(new GameMessageUIController());
         }
     }
 }

@@ -24,5 +24,16 @@ namespace Welravia
                 onFailed?.Invoke();
             }
         }
+
+        /// <summary>
+        /// Stops the player and puts it at the position, then waits a frame.
+        /// </summary>
+        public static IEnumerator ReturnPlayerToPos(Transform pos)
+        {
+            BasePlayerView player = MMTools.Player;
+            player.StopMove();
+            player.transform.position = pos.position;
+            yield return null;
+        }
     }
 }

@@ -70,5 +70,18 @@ namespace Welravia
                 DialogueLua.GetQuestField(item.Name, "Group").AsString == DSHelper.EndingGroup &&
                 QuestLog.GetQuestState(item.Name) == QuestState.Success);
         }
+
+        public static string GetGameVersion()
+        {
+            return Application.version;
+        }
+
+        /// <summary>
+        /// Opens the game's page in the store, where it can be rated.
+        /// </summary>
+        public static void GoToRateApp()
+        {
+            Application.OpenURL("market://details?id=" + Application.identifier);
+        }
     }
 }

@@ -1,7 +1,6 @@
 using GameDataEditor;
 using Welravia;
 using Welravia.Editor.Analytics;
-using Welravia.Scene.World;
 using PixelCrushers.DialogueSystem;
 using Security;
 using uFrame.Kernel;

@@ -1,7 +1,7 @@
 // Stand-in for DOTween (DG.Tweening, DG.Tweening.Core, DG.Tweening.Plugins.Options): the tweens the
-// game starts (Transform.DOScale, Graphic.DOFade), their ease, auto-kill, OnComplete and OnKill, and
-// DOKill by target. Tweens run on the engine's player loop: a hidden runner object, made on the first
-// tween, advances them in its Update by Time.deltaTime.
+// game starts (Transform.DOScale, Graphic.DOFade, CanvasGroup.DOFade), their ease, delay, auto-kill,
+// OnComplete and OnKill, and DOKill by target. Tweens run on the engine's player loop: a hidden
+// runner object, made on the first tween, advances them in its Update by Time.deltaTime.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +19,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal object target;
-        internal float duration, elapsed;
+        internal float duration, elapsed, delay;
         internal Ease ease = Ease.OutQuad;
         internal bool autoKill = true, started, completed, killed;
         internal TweenCallback onComplete, onKill;
@@ -30,6 +30,7 @@ namespace DG.Tweening
         /// <summary>Advances the tween; true once it is done and can leave the runner.</summary>
         internal bool Advance(float dt)
         {
+            if (delay > 0f) { delay -= dt; return false; }
             if (!started) { started = true; Start(); }
             elapsed = Math.Min(elapsed + dt, duration);
             Apply(Evaluate(ease, duration <= 0 ? 1f : elapsed / duration));
@@ -76,6 +77,7 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
@@ -95,6 +97,12 @@ namespace DG.Tweening
             return TweenRunner.Add(new TweenerCore<Color, Color, ColorOptions>(target, duration,
                 () => target.color, c => { var now = target.color; now.a = c.a; target.color = now; },
                 new Color(0, 0, 0, endValue), (a, b, t) => new Color(a.r, a.g, a.b, a.a + (b.a - a.a) * t)));
+        }
+
+        public static TweenerCore<float, float, FloatOptions> DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            return TweenRunner.Add(new TweenerCore<float, float, FloatOptions>(target, duration,
+                () => target.alpha, a => target.alpha = a, endValue, (a, b, t) => a + (b - a) * t));
         }
 
         /// <summary>Kills every tween on the target (completing them first with complete); returns how many.</summary>
@@ -166,4 +174,5 @@ namespace DG.Tweening.Plugins.Options
 {
     public struct VectorOptions { }
     public struct ColorOptions { }
+    public struct FloatOptions { }
 }

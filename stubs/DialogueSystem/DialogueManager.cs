@@ -1,10 +1,11 @@
 // Stand-in for the Dialogue System's manager and runtime pieces (DialogueManager,
 // DialogueSystemController, ConversationState, Subtitle, BarkHistory, BarkOrder,
 // OverrideActorName, TextMeshProBarkUI, SequencerCommand). The database and its Lua tables load on
-// first use; running conversations and barks is a plain stand-in. PlaySequence("Name(a, b)") adds
-// the component SequencerCommandName with those parameters to the sequencer object, where Unity's
-// messages run it; its Stop() destroys it. Bark writes the line to standard output and sends the
-// speaker OnBarkStart, then OnBarkEnd BarkDuration seconds later.
+// first use; running conversations and barks is a plain stand-in: a conversation says its lines
+// whose conditions hold in database order, one a continue, each written to standard output.
+// PlaySequence("Name(a, b)") adds the component SequencerCommandName with those parameters to the
+// sequencer object, where Unity's messages run it; its Stop() destroys it. Bark writes the line to
+// standard output and sends the speaker OnBarkStart, then OnBarkEnd BarkDuration seconds later.
 using System.Collections;
 using System.Linq;
 using System.Globalization;
@@ -28,6 +29,27 @@ namespace PixelCrushers.DialogueSystem
         public static ConversationState CurrentConversationState { get; private set; }
 
         public static void StopConversation() { CurrentConversationState = null; }
+
+        /// <summary>Starts the conversation at its first line whose condition holds (a plain stand-in: lines run in database order).</summary>
+        public static void StartConversation(string title)
+        {
+            var conversation = MasterDatabase.GetConversation(title);
+            Say(conversation == null ? null : conversation.dialogueEntries.FirstOrDefault(e => Lua.IsTrue(e.conditionsString)));
+        }
+
+        /// <summary>Goes on to the current conversation's next line whose condition holds; after its last, it ends.</summary>
+        internal static void ContinueConversation()
+        {
+            if (CurrentConversationState == null) { Debug.Log("Dialogue System: no conversation to continue"); return; }
+            var entry = CurrentConversationState.subtitle.dialogueEntry;
+            Say(MasterDatabase.GetConversation(entry.conversationID).dialogueEntries.SkipWhile(e => e != entry).Skip(1).FirstOrDefault(e => Lua.IsTrue(e.conditionsString)));
+        }
+
+        static void Say(DialogueEntry entry)
+        {
+            CurrentConversationState = entry == null ? null : new ConversationState { subtitle = new Subtitle { dialogueEntry = entry } };
+            Debug.Log(entry == null ? "Dialogue System: conversation ended" : "Dialogue: " + entry.LookupValue("Dialogue Text"));
+        }
 
         internal static void EnsureLoaded() { if (database == null) ResetDatabase(DatabaseResetOptions.RevertToDefault); }
 

@@ -1,5 +1,7 @@
 // Stand-in for Unity's UI and events (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems):
-// widgets with the state the game reads and sets; the host presses buttons and turns toggles on.
+// widgets with the state the game reads and sets; the host presses buttons and turns toggles on. An
+// event's persistent calls (set in a layout, as Unity serializes them) call a component's method by
+// name before the listeners the code added.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +13,15 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase { }
+    public abstract class UnityEventBase
+    {
+        internal readonly List<KeyValuePair<Component, string>> persistentCalls = new List<KeyValuePair<Component, string>>();
+
+        protected void InvokePersistent(object arg)
+        {
+            foreach (var call in persistentCalls.ToList()) if (call.Key) Engine.Send(call.Key, call.Value, arg);
+        }
+    }
 
     public class UnityEvent : UnityEventBase
     {
@@ -19,7 +29,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (var l in listeners.ToList()) l(); }
+        public void Invoke() { InvokePersistent(null); foreach (var l in listeners.ToList()) l(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
@@ -28,7 +38,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg) { foreach (var l in listeners.ToList()) l(arg); }
+        public void Invoke(T0 arg) { InvokePersistent(arg); foreach (var l in listeners.ToList()) l(arg); }
     }
 }
 
