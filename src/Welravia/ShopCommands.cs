@@ -66,40 +66,6 @@ namespace Welravia
         {
         }
     }
-
-    /// <summary>
-    /// Asks for a UI sound effect by its name.
-    /// </summary>
-    public partial struct PlayUIEffectSoundCommand : IJSonSerializable
-    {
-        private string _SoundName;
-
-        public string SoundName
-        {
-            get
-            {
-                return _SoundName;
-            }
-            set
-            {
-                _SoundName = value;
-            }
-        }
-
-        public string Serialize()
-        {
-            var jSONClass = new uFrame.Json.JSONClass();
-            jSONClass.Add("SoundName", new uFrame.Json.JSONData(SoundName));
-            return jSONClass.ToString();
-        }
-
-        public void Deserialize(string json)
-        {
-            var jSONObject = uFrame.Json.JSON.Parse(json);
-            if (jSONObject["SoundName"] != null)
-                SoundName = jSONObject["SoundName"].AsString;
-        }
-    }
 }
 
 namespace WelraviaLib { internal class NamespaceMarker { } }
