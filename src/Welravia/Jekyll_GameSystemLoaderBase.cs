@@ -42,6 +42,19 @@ namespace Welravia {
             Container.RegisterController(new BaseUIController());
             Container.RegisterViewModelManager(new ViewModelManager<BasePopupUIViewModel>());
             Container.RegisterController(new BasePopupUIController());
+            Container.RegisterViewModel(new ConversationManagerViewModel(EventAggregator) { QuestManager = new QuestManager() }, "ConversationManager");
+            Container.RegisterController(new DebugUIRootController());
+            Container.RegisterController(new BaseDebugUIController());
+            Container.RegisterController(new BaseConvenienceDebugUIController());
+            Container.RegisterViewModelManager(new ViewModelManager<BaseDebugUIViewModel>());
+            Container.RegisterViewModelManager(new ViewModelManager<BaseConvenienceDebugUIViewModel>());
+            Container.RegisterController(new LondonJournalController());
+            Container.RegisterController(new QuestJournalController());
+            Container.RegisterController(new MapUIController());
+            Container.RegisterController(new MapPieceController());
+            Container.RegisterController(new KeywordBarController());
+            Container.RegisterController(new LetterCursorController());
+            Container.RegisterController(new ReadLetterMinigameUIController());
         }
     }
 }

@@ -11,7 +11,12 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase { }
+    public abstract class UnityEventBase
+    {
+        /// <summary>The calls set in the inspector (a layout's "path:Method"): the method sent to that object.</summary>
+        internal readonly List<(GameObject target, string method)> persistentCalls = new List<(GameObject, string)>();
+        protected void InvokePersistent() { foreach (var (target, method) in persistentCalls.ToList()) target.SendMessage(method); }
+    }
 
     public class UnityEvent : UnityEventBase
     {
@@ -19,7 +24,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (var l in listeners.ToList()) l(); }
+        public void Invoke() { InvokePersistent(); foreach (var l in listeners.ToList()) l(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase

@@ -270,7 +270,10 @@ namespace uFrame.MVVM.Bindings
             return signal.Subscribe(executed).DisposeWith(view);
         }
 
-        /// <summary>A child view for each view model in the collection, made and removed as it changes.</summary>
+        /// <summary>
+        /// A child view for each view model in the collection, made and removed as it changes. View
+        /// first: the views already under the parent come first, their view models joining the collection.
+        /// </summary>
         public static IDisposable BindToViewCollection<T>(this ViewBase view, ObservableCollection<T> collection,
             Func<ViewModel, ViewBase> create, Action<ViewBase> added, Action<ViewBase> removed, Transform parent, bool viewFirst = false)
             where T : ViewModel
@@ -291,7 +294,15 @@ namespace uFrame.MVVM.Bindings
                 removed?.Invoke(child);
                 if (child) UnityEngine.Object.Destroy(child.gameObject);
             }
-            foreach (var vm in collection.ToList()) Add(vm);
+            if (viewFirst && parent != null)
+                foreach (Transform t in parent)
+                    if (t.GetComponent<ViewBase>() is ViewBase child && child.ViewModelObject is T vm)
+                    {
+                        views[vm] = child;
+                        if (!collection.Contains(vm)) collection.Add(vm);
+                        added?.Invoke(child);
+                    }
+            foreach (var vm in collection.ToList()) if (!views.ContainsKey(vm)) Add(vm);
             NotifyCollectionChangedEventHandler handler = (s, e) =>
             {
                 if (e.OldItems != null) foreach (T vm in e.OldItems) Remove(vm);
