@@ -21,6 +21,7 @@ namespace Welravia.Tests
             Engine.Reset();
             PixelCrushers.DialogueSystem.Localization.Language = "";
             PixelCrushers.DialogueSystem.DialogueManager.ResetDatabase(PixelCrushers.DialogueSystem.DatabaseResetOptions.RevertToDefault);
+            PixelCrushers.DialogueSystem.DialogueManager.StopConversation();
             Console.SetOut(output);
         }
 
