@@ -16,7 +16,6 @@ namespace UniRx
         public void OnNext(T value) { foreach (var o in observers.ToList()) o.OnNext(value); }
         public void OnError(Exception error) { foreach (var o in observers.ToList()) o.OnError(error); }
         public void OnCompleted() { foreach (var o in observers.ToList()) o.OnCompleted(); }
-        public bool HasObservers { get { return observers.Count > 0; } }
 
         public IDisposable Subscribe(IObserver<T> observer)
         {

@@ -193,7 +193,6 @@ namespace UnityEngine
         public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup;
         public static float timeScale = 1f;
         public static int frameCount;
-        public static float fixedDeltaTime = 0.02f;
 
         internal static void Advance(float dt)
         {
@@ -220,8 +219,6 @@ namespace UnityEngine
         /// <summary>A key goes down for the next frame (the host's "key" command).</summary>
         public static void PressKey(KeyCode key) { next.Add(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
 
         internal static void NextFrame()
         {

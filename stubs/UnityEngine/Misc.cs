@@ -42,15 +42,10 @@ namespace UnityEngine
 
         static void Put(string key, object value) { Values[key] = JsonSerializer.SerializeToElement(value); Save(); }
         public static void SetInt(string key, int value) { Put(key, value); }
-        public static void SetFloat(string key, float value) { Put(key, value); }
         public static void SetString(string key, string value) { Put(key, value); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
-        }
-        public static float GetFloat(string key, float defaultValue = 0)
-        {
-            return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
         }
         public static string GetString(string key, string defaultValue = "")
         {
@@ -58,7 +53,6 @@ namespace UnityEngine
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -69,7 +63,6 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxEditor, Android, IPhonePlayer, LinuxPlayer, OSXPlayer }
-    public enum SystemLanguage { English, Korean, Japanese, ChineseSimplified, ChineseTraditional, Unknown }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
@@ -77,9 +70,7 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static string identifier = "com.welravia.game";
         public static string version = "1.0.0";
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isPlaying = true;
 
         public static string persistentDataPath
         {
@@ -112,7 +103,6 @@ namespace UnityEngine
                     if (System.IO.File.Exists(file + ext)) return new TextAsset(System.IO.File.ReadAllText(file + ext)) { name = Path.GetFileName(path) };
             return null;
         }
-        public static void UnloadUnusedAssets() { }
     }
 
     /// <summary>A blank sprite: the art is not here.</summary>
@@ -132,7 +122,6 @@ namespace UnityEngine
     {
         public bool isDone = true;
         public float progress = 1f;
-        public bool allowSceneActivation = true;
     }
 
     public class Camera : Behaviour
@@ -145,7 +134,6 @@ namespace UnityEngine
     {
         public Camera worldCamera;
         public string sortingLayerName = "Default";
-        public int sortingOrder;
     }
 
     public class Rigidbody : Component { public bool freezeRotation; }

@@ -20,7 +20,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
         public string name { get { return data?.name; } }
         public bool isLoaded { get { return data != null && SceneManager.Loaded.Contains(data); } }
-        public bool IsValid() { return data != null; }
         public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.ToArray(); }
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
@@ -59,8 +58,6 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount { get { return Loaded.Count; } }
         public static Scene GetSceneAt(int index) { return new Scene(Loaded[index]); }
-        public static Scene GetActiveScene() { return new Scene(ActiveData); }
-        public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; active = scene.data; return true; }
         public static Scene GetSceneByName(string name) { return new Scene(Loaded.FirstOrDefault(s => s.name == name)); }
 
         /// <summary>Makes an empty scene with one root object that carries the scene's class.</summary>
@@ -78,12 +75,6 @@ namespace UnityEngine.SceneManagement
             var scene = new Scene(data);
             sceneLoaded?.Invoke(scene, mode);
             return scene;
-        }
-
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(name, mode);
-            return new AsyncOperation();
         }
 
         public static AsyncOperation UnloadSceneAsync(string name)
