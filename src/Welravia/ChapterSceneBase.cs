@@ -3,7 +3,7 @@ using UniRx;
 
 namespace Welravia
 {
-    public class ChapterSceneBase : Scene
+    public class ChapterSceneBase : uFrame.Kernel.Scene
     {
         public override string DefaultKernelScene
         {

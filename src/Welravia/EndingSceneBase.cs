@@ -3,7 +3,7 @@ using UniRx;
 
 namespace Welravia
 {
-    public class EndingSceneBase : Scene
+    public class EndingSceneBase : uFrame.Kernel.Scene
     {
         public override string DefaultKernelScene
         {

@@ -4,7 +4,7 @@ namespace Welravia {
     using UnityEngine;
     using UniRx;
 
-    public class ExperimentJournalSceneBase : Scene {
+    public class ExperimentJournalSceneBase : uFrame.Kernel.Scene {
         
         public ExperimentJournalSceneBase() {
         }

@@ -3,7 +3,7 @@ using UniRx;
 
 namespace Welravia
 {
-    public class IntroSceneBase : Scene
+    public class IntroSceneBase : uFrame.Kernel.Scene
     {
         public override string DefaultKernelScene
         {

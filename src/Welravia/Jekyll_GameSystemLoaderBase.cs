@@ -42,6 +42,7 @@ namespace Welravia {
             Container.RegisterController(new BaseUIController());
             Container.RegisterViewModelManager(new ViewModelManager<BasePopupUIViewModel>());
             Container.RegisterController(new BasePopupUIController());
+            Container.RegisterController(new GameHUDUIController());
         }
     }
 }

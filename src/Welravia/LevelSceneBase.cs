@@ -3,7 +3,7 @@ using UniRx;
 
 namespace Welravia
 {
-    public class LevelSceneBase : Scene
+    public class LevelSceneBase : uFrame.Kernel.Scene
     {
         public override string DefaultKernelScene
         {

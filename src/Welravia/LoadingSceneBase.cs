@@ -3,7 +3,7 @@ using UniRx;
 
 namespace Welravia
 {
-    public class LoadingSceneBase : Scene
+    public class LoadingSceneBase : uFrame.Kernel.Scene
     {
         public override string DefaultKernelScene
         {

@@ -3,7 +3,7 @@ using UniRx;
 
 namespace Welravia
 {
-    public class MainMenuSceneBase : Scene
+    public class MainMenuSceneBase : uFrame.Kernel.Scene
     {
         public override string DefaultKernelScene
         {
