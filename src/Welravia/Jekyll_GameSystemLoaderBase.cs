@@ -59,6 +59,7 @@ namespace Welravia {
             Container.RegisterController(new KeywordBarController());
             Container.RegisterController(new LetterCursorController());
             Container.RegisterController(new ReadLetterMinigameUIController());
+            Container.RegisterController(new GameHUDUIController());
         }
     }
 }

@@ -1,6 +1,7 @@
 using GameDataEditor;
 using Welravia;
 using Welravia.Editor.Analytics;
+using Welravia.Scene.World;
 using PixelCrushers.DialogueSystem;
 using Security;
 using uFrame.Kernel;
