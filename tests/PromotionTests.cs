@@ -17,7 +17,9 @@ namespace Welravia.Tests
     public class PromotionTests : EngineTest
     {
         const string Key = "Key_Promotion_AllInOnePackage_StartDate", Hud = "PromotionHUD/UIContainer", Popup = "PromotionPopupUI/UIContainer/PanelBackground";
-        const string Crown = "CrownEventPopupUI/UIContainer/PanelBackground", Package1 = "dorvivex.jekyllandhyde.package1", Dc = Package1 + "dc";
+        const string Crown = "CrownEventPopupUI/UIContainer/PanelBackground";
+        static string Package1 { get { return new GDEGame_PromotionData(GDEItemKeys.Game_Promotion_Promotion_AllInOnePackage).comparisonStoreProductID; } }
+        static string Dc { get { return new GDEGame_PromotionData(GDEItemKeys.Game_Promotion_Promotion_AllInOnePackage).promotionStoreProductID; } }
 
         /// <summary>A fresh store connection and a reachable network, as in the store tests.</summary>
         public PromotionTests()

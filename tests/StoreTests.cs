@@ -1,3 +1,4 @@
+using GameDataEditor;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -16,7 +17,11 @@ namespace Welravia.Tests
     {
         const string Shop = "IAPShopUI/UIContainer", Products = Shop + "/PanelShopUI/UIContents/PanelIAP/Products/";
         const string Ads = Shop + "/PanelShopUI/UIContents/PanelFreeCrown/ButtonAds", Counter = "CurrencyUI/UIContainer";
-        const string Id = "dorvivex.jekyllandhyde.", Tier1 = Id + "currencytier1", Package1 = Id + "package1", Story = Id + "storypackage";
+        static string Tier1 { get { return StoreId(GDEItemKeys.Game_StoreProduct_StoreProduct_CurrnecyTier1); } }
+        static string Package1 { get { return StoreId(GDEItemKeys.Game_StoreProduct_StoreProduct_AllinonePackage); } }
+        static string Story { get { return StoreId(GDEItemKeys.Game_StoreProduct_StoreProduct_StoryPackage); } }
+        static string Id { get { return Package1.Substring(0, Package1.LastIndexOf('.') + 1); } }
+        static string StoreId(string item) { return new GDEGame_StoreProductData(item).storeProductID; }
         static readonly string Quests = string.Concat(Enumerable.Range(18, 12).Select(i => "/IAP_Quest_" + i));
 
         /// <summary>A fresh app: no store connection until the game creates its IAPHelper, network reachable.</summary>
