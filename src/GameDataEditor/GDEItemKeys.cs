@@ -11,9 +11,6 @@ namespace GameDataEditor {
     /// </summary>
     public static class GDEItemKeys {
         
-        // Game_CrownEvent
-        public const string Game_CrownEvent_CrownEvent_Quest_4 = "CrownEvent_Quest_4";
-        
         // Game_LocalizedText
         public const string Game_LocalizedText_Local_AdditionalCases = "Local_AdditionalCases";
         public const string Game_LocalizedText_Local_AdditionalCasesWillBeReset = "Local_AdditionalCasesWillBeReset";
