@@ -59,7 +59,12 @@ namespace Welravia
             OnEvent<RemoveItemInGameManagerCollectionCommand>().Subscribe(command =>
                 (command.CollectionType == CollectionType.Character ? GameManager.CharacterCollection : GameManager.ItemCollection).Remove(command.Item));
             OnEvent<SceneTransitionCommand>().Subscribe(SceneTransition);
-            OnEvent<KernelLoadedEvent>().Subscribe(_ => LoadAllData());
+            // The store starts with the game.
+            OnEvent<KernelLoadedEvent>().Subscribe(_ =>
+            {
+                new IAPHelper();
+                LoadAllData();
+            });
             OnEvent<LoadAllDataCommand>().Subscribe(_ => LoadAllData());
             OnEvent<SaveAllDataCommand>().Subscribe(_ => SaveAllData());
             OnEvent<ResetAllDataCommand>().Subscribe(ResetAllData);
@@ -94,11 +99,10 @@ namespace Welravia
         }
 
         /// <summary>
-        /// Applies the saved story state, when there is one; the store starts with the first load.
+        /// Applies the saved story state, when there is one.
         /// </summary>
         public virtual void LoadAllData()
         {
-            new IAPHelper();
             if (ObscuredPrefs.HasKey(KEY_DS_DATA))
                 PersistentDataManager.ApplySaveData(ObscuredPrefs.GetString(KEY_DS_DATA));
             Debug.Log("[LoadAllData] Completed");
