@@ -83,6 +83,43 @@ namespace Welravia.Tests
             Assert.Equal(("kept", IAPQuestEventState.Start), (missing.IAPQuestEventMainName, missing.State));
         }
 
+        /// <summary>Every serializable command and event of the game gives back each field it writes.</summary>
+        [Fact]
+        public void EveryCommandStructRoundTripsWhatItWrites()
+        {
+            var types = typeof(IAPQuestEventEvent).Assembly.GetTypes()
+                .Where(t => typeof(uFrame.MVVM.IJSonSerializable).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface).ToList();
+            Assert.Contains(typeof(GenerateFxCommand), types);
+            foreach (var type in types)
+            {
+                var original = New(type);
+                var props = type.GetProperties().Where(p => p.CanWrite && p.GetIndexParameters().Length == 0).ToList();
+                foreach (var p in props)
+                {
+                    object v = p.PropertyType == typeof(string) ? "s" + p.Name : p.PropertyType == typeof(int) ? 7 : p.PropertyType == typeof(float) ? 2.5f
+                        : p.PropertyType == typeof(bool) ? true : p.PropertyType == typeof(Vector3) ? new Vector3(1, 2, 3)
+                        : p.PropertyType.IsEnum ? System.Enum.GetValues(p.PropertyType).Cast<object>().Last() : null;
+                    if (v != null) p.SetValue(original, v);
+                }
+                var json = ((uFrame.MVVM.IJSonSerializable)original).Serialize();
+                var copy = (uFrame.MVVM.IJSonSerializable)New(type);
+                copy.Deserialize(json);
+                foreach (var p in props.Where(p => json.Contains("\"" + p.Name + "\"")))
+                    Assert.Equal(p.GetValue(original), p.GetValue(copy));
+            }
+            var depth = new UIDepthChangedEvent(UIDepthChangeType.Pop);
+            var depthCopy = new UIDepthChangedEvent(UIDepthChangeType.Push);
+            depthCopy.Deserialize(depth.Serialize());
+            Assert.Equal(UIDepthChangeType.Pop, depthCopy.UIDepthChangeType);
+        }
+
+        static object New(System.Type type)
+        {
+            var ctor = type.GetConstructors().OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+            return ctor == null || ctor.GetParameters().Length == 0 ? System.Activator.CreateInstance(type)
+                : ctor.Invoke(ctor.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : (p.ParameterType.IsValueType ? System.Activator.CreateInstance(p.ParameterType) : null)).ToArray());
+        }
+
         class Target { [Inject("A")] public string a; [Inject] public IEventAggregator Events { get; set; } }
         class Owner : MonoBehaviour { }
 
