@@ -5,7 +5,6 @@ using uFrame.Kernel;
 using uFrame.MVVM.ViewModels;
 using UniRx;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Welravia.Tests
@@ -49,7 +48,7 @@ namespace Welravia.Tests
             host.Run("publish UnloadSceneCommand {\"SceneName\":\"Level_03_A\"}");
             host.Run("frame 2");
             Assert.Null(Object.FindObjectOfType<LevelScene>());
-            Assert.False(SceneManager.GetSceneByName("Level_03_A").isLoaded);
+            Assert.Null(Example.Host.Find("Level_03_A"));
         }
 
         [Fact]

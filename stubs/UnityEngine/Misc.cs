@@ -80,7 +80,6 @@ namespace UnityEngine
                 return string.IsNullOrEmpty(path) ? Path.Combine(AppContext.BaseDirectory, "PersistentData") : path;
             }
         }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
         public static void Quit() { Debug.Log("Application.Quit"); }

@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name { get { return data?.name; } }
-        public bool isLoaded { get { return data != null && SceneManager.Loaded.Contains(data); } }
         public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.ToArray(); }
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
@@ -58,7 +57,6 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount { get { return Loaded.Count; } }
         public static Scene GetSceneAt(int index) { return new Scene(Loaded[index]); }
-        public static Scene GetSceneByName(string name) { return new Scene(Loaded.FirstOrDefault(s => s.name == name)); }
 
         /// <summary>Makes an empty scene with one root object that carries the scene's class.</summary>
         public static Scene LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) { return LoadScene(name, mode, null); }
