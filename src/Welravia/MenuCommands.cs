@@ -410,5 +410,3 @@ namespace Welravia
 }
 
 // Namespaces the pause menu imports that hold nothing it calls.
-namespace Security { internal class NamespaceMarker { } }
-namespace Welravia.Editor.Analytics { internal class NamespaceMarker { } }

@@ -63,6 +63,3 @@ namespace Welravia
         }
     }
 }
-
-namespace Welravia.Scene.World { internal class NamespaceMarker { } }
-namespace Welravia.Utils.Extensions { internal class NamespaceMarker { } }

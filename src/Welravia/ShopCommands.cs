@@ -67,6 +67,3 @@ namespace Welravia
         }
     }
 }
-
-namespace WelraviaLib { internal class NamespaceMarker { } }
-namespace Kitae { internal class NamespaceMarker { } }

@@ -53,5 +53,3 @@ namespace Welravia
         Portal,
     }
 }
-
-namespace Welravia.Tables { internal class NamespaceMarker { } }
