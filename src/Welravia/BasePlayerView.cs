@@ -20,6 +20,8 @@ namespace Welravia
         public override void CharacterTypeChanged(FellowName arg1)
         {
             Debug.Log($"CharacterTypeChanged : {arg1}", gameObject);
+            // The body follows the character, with that character's status record.
+            if (arg1 != FellowName.None) SetupCharacter(arg1 + "_Normal");
         }
     }
 }

@@ -1,10 +1,11 @@
 namespace Welravia
 {
     /// <summary>
-    /// The characters the player can play.
+    /// The characters the player can play; None names no character.
     /// </summary>
     public enum FellowName
     {
+        None,
         Utterson,
         Lanyon,
     }

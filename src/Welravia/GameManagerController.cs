@@ -12,8 +12,8 @@ namespace Welravia
     using UnityEngine;
 
     /// <summary>
-    /// Keeps the game status, runs the actions waiting for Normal, turns scene transitions into
-    /// scene loads, and loads, saves and resets the game's data.
+    /// Keeps the game status, runs the actions waiting for Normal, takes scene transitions through
+    /// the loading scene, and loads, saves and resets the game's data.
     /// </summary>
     public class GameManagerController : Controller
     {
@@ -21,6 +21,7 @@ namespace Welravia
 
         readonly Stack<GameStatus> _prevStatusStack = new Stack<GameStatus>();
         readonly List<NormalStatusActionInfo> _normalStatusActions = new List<NormalStatusActionInfo>();
+        string _transitionSceneName;
 
         [Inject("GameManager")]
         public GameManagerViewModel GameManager { get; set; }
@@ -59,6 +60,7 @@ namespace Welravia
             OnEvent<RemoveItemInGameManagerCollectionCommand>().Subscribe(command =>
                 (command.CollectionType == CollectionType.Character ? GameManager.CharacterCollection : GameManager.ItemCollection).Remove(command.Item));
             OnEvent<SceneTransitionCommand>().Subscribe(SceneTransition);
+            OnEvent<SceneLoaderEvent>().Where(e => e.State == SceneState.Loaded).Subscribe(SceneLoaded);
             // The store starts with the game.
             OnEvent<KernelLoadedEvent>().Subscribe(_ =>
             {
@@ -95,7 +97,37 @@ namespace Welravia
             if (!string.IsNullOrEmpty(command.UnloadSceneName))
                 Publish(new UnloadSceneCommand { SceneName = command.UnloadSceneName });
             DialogueLua.SetVariable("CurSceneName", command.LoadSceneName);
-            Publish(new LoadSceneCommand { SceneName = command.LoadSceneName, Settings = command.SceneSettings });
+            _transitionSceneName = command.LoadSceneName;
+            Publish(new LoadSceneCommand
+            {
+                SceneName = "LoadingScene",
+                Settings = new LoadingSceneSettings
+                {
+                    prevSceneName = command.UnloadSceneName,
+                    nextSceneName = command.LoadSceneName,
+                    loadingType = command.LoadingType,
+                    sceneSettings = command.SceneSettings
+                }
+            });
+        }
+
+        /// <summary>
+        /// The loading scene hands on to the next scene; once a transition's scene is in, the game
+        /// is at the main menu or in play.
+        /// </summary>
+        public virtual void SceneLoaded(SceneLoaderEvent e)
+        {
+            var loadingScene = e.SceneRoot as LoadingScene;
+            if (loadingScene != null)
+            {
+                Publish(new LoadSceneCommand { SceneName = loadingScene.Settings.nextSceneName, Settings = loadingScene.Settings.sceneSettings });
+                Publish(new UnloadSceneCommand { SceneName = e.Name });
+            }
+            else if (e.Name == _transitionSceneName)
+            {
+                _transitionSceneName = null;
+                ChangeStatus(e.Name == "MainMenuScene" ? GameStatus.MainMenu : GameStatus.Normal);
+            }
         }
 
         /// <summary>

@@ -56,7 +56,6 @@ namespace uFrame.Kernel
     public class SystemServiceMonoBehavior : uFrameComponent
     {
         public virtual void Setup() { }
-        public virtual IEnumerator SetupAsync() { yield break; }
     }
 
     public struct KernelLoadedEvent { public uFrameKernel Kernel; }
@@ -111,7 +110,7 @@ namespace uFrame.Kernel
                 service.Setup();
                 Debug.Log("[uFrameKernel] " + service.GetType().Name + " Setup");
             }
-            foreach (var service in Services) yield return StartCoroutine(service.SetupAsync());
+            yield return null;
             IsKernelLoaded = true;
             Debug.Log("[uFrameKernel] Kernel loaded");
             EventAggregator.Publish(new KernelLoadedEvent { Kernel = this });
@@ -220,7 +219,6 @@ namespace uFrame.Kernel
         IEnumerator SetupScene(Scene scene)
         {
             if (pending.TryGetValue(scene.Name, out var settings)) { scene._SettingsObject = settings; pending.Remove(scene.Name); }
-            Publish(new SceneLoaderEvent { State = SceneState.Loading, Name = scene.Name, SceneRoot = scene });
             var loader = LoaderFor(scene);
             if (loader != null) yield return StartCoroutine(loader.Load(scene, (p, m) => { }));
             loaded.Add(scene);
@@ -233,14 +231,12 @@ namespace uFrame.Kernel
             var scene = LoadedScenes.FirstOrDefault(s => s.Name == name);
             if (scene != null)
             {
-                Publish(new SceneLoaderEvent { State = SceneState.Unloading, Name = name, SceneRoot = scene });
                 var loader = LoaderFor(scene);
                 if (loader != null) yield return StartCoroutine(loader.Unload(scene, (p, m) => { }));
                 loaded.Remove(scene);
             }
             UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(name);
             Debug.Log("[SceneManagementService] " + name + " unloaded");
-            Publish(new SceneLoaderEvent { State = SceneState.Unloaded, Name = name });
         }
     }
 
