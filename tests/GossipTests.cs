@@ -49,15 +49,26 @@ namespace Welravia.Tests
             Assert.Contains("Bark Player: Poole looked worried today.", Log);
             Assert.DoesNotContain("LookAt", Log);
             Assert.False(Icon(player).enabled);
+            var bubble = player.transform.Find("BarkUI").gameObject;
+            Status("Event");
+            Assert.False(bubble.activeSelf);
+            Status("Normal");
+            Assert.True(bubble.activeSelf);
             host.Run("wait 2.5");
             Assert.Contains("OnBarkEnd", Log);
             Assert.False(Icon(player).enabled);
+            Assert.False(bubble.activeSelf);
 
             host.Run("publish LevelStartReadyEvent {\"State\":\"Start\"}");
             Status("Event");
             Assert.False(Icon(player).enabled);
+            host.Run("click Player/TriggerIcon/Button");
+            Assert.Contains("Player/TriggerIcon/Button is not active and interactable", Log);
+            Assert.Single(gossips);
             Status("Normal");
             Assert.True(Icon(player).enabled);
+            host.Run("click Player/TriggerIcon/Button");
+            Assert.Equal(2, gossips.Count);
         }
 
         [Fact]

@@ -5,7 +5,8 @@
 // whose conditions hold in database order, one a continue, each written to standard output.
 // PlaySequence("Name(a, b)") adds the component SequencerCommandName with those parameters to the
 // sequencer object, where Unity's messages run it; its Stop() destroys it. Bark writes the line to
-// standard output and sends the speaker OnBarkStart, then OnBarkEnd BarkDuration seconds later.
+// standard output, shows the speaker's bark UI (playing) and sends the speaker OnBarkStart, then
+// BarkDuration seconds later hides the bark UI and sends OnBarkEnd.
 using System.Collections;
 using System.Linq;
 using System.Globalization;
@@ -95,9 +96,12 @@ namespace PixelCrushers.DialogueSystem
 
         static IEnumerator Barking(Transform speaker, DialogueEntry line)
         {
+            var barkUI = speaker.GetComponentInChildren<TextMeshPro.TextMeshProBarkUI>(true);
+            if (barkUI) { barkUI.IsPlaying = true; barkUI.Show(); }
             speaker.SendMessage("OnBarkStart", speaker);
             Debug.Log("Bark " + speaker.name + ": " + line.LookupValue("Dialogue Text"));
             yield return new WaitForSeconds(BarkDuration);
+            if (barkUI) { barkUI.IsPlaying = false; barkUI.Hide(); }
             if (speaker) speaker.SendMessage("OnBarkEnd", speaker);
         }
 
@@ -163,10 +167,10 @@ namespace PixelCrushers.DialogueSystem
 
 namespace PixelCrushers.DialogueSystem.TextMeshPro
 {
-    /// <summary>A character's bark bubble: shown and hidden with its GameObject.</summary>
+    /// <summary>A character's bark bubble: shown and hidden with its GameObject; playing while a bark runs.</summary>
     public class TextMeshProBarkUI : MonoBehaviour
     {
-        public bool IsPlaying { get; private set; }
+        public bool IsPlaying { get; internal set; }
         public void Show() { gameObject.SetActive(true); }
         public void Hide() { gameObject.SetActive(false); }
     }

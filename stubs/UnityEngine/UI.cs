@@ -91,7 +91,12 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Graphic targetGraphic;
         public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } set { targetGraphic = value; } }
-        public bool IsInteractable() { return interactable && isActiveAndEnabled; }
+        /// <summary>Interactable, active and enabled, under no disabled canvas (Unity raycasts none).</summary>
+        public bool IsInteractable()
+        {
+            for (var t = transform; t != null; t = t.parent) if (t.GetComponent<Canvas>() is Canvas c && !c.enabled) return false;
+            return interactable && isActiveAndEnabled;
+        }
     }
 
     public class Button : Selectable
@@ -99,7 +104,7 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        /// <summary>A press: only when active, enabled and interactable.</summary>
+        /// <summary>A press: only when IsInteractable.</summary>
         public bool Press()
         {
             if (!IsInteractable()) return false;

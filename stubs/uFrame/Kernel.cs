@@ -17,7 +17,7 @@ namespace uFrame.Kernel
         void Publish<TEvent>(TEvent evt);
     }
 
-    /// <summary>One subject for each event type: an event reaches only its own type's subscribers.</summary>
+    /// <summary>One subject for each event type: an event reaches only its own type's subscribers; a subscriber's exception reaches the publisher as itself.</summary>
     public class EventAggregator : IEventAggregator
     {
         readonly Dictionary<Type, object> subjects = new Dictionary<Type, object>();
@@ -28,7 +28,7 @@ namespace uFrame.Kernel
         void Publish(Type type, object evt)
         {
             if (!subjects.TryGetValue(type, out var s)) return;
-            s.GetType().GetMethod("OnNext").Invoke(s, new[] { evt });
+            s.GetType().GetMethod("OnNext").Invoke(s, System.Reflection.BindingFlags.DoNotWrapExceptions, null, new[] { evt }, null);
         }
 
         Subject<T> Subject<T>()
