@@ -127,6 +127,33 @@ namespace Welravia.Tests
             Assert.Equal(new[] { "Refresh", "End Quest_18", "Level_18_A -> Level_03_A Utterson (1.5, -2.0, 0.0)" }, seen);
         }
 
+        /// <summary>The player as the host spawns it into the level, standing at its start until set up.</summary>
+        static BasePlayerView SpawnPlayer(Vector3 start)
+        {
+            Host.Spawn(Layout("Level.prefab"));
+            var player = Host.Spawn("Prefabs/Characters/Player");
+            player.transform.position = start;
+            return player.GetComponent<BasePlayerView>();
+        }
+
+        [Fact]
+        public void TheEpisodeIsPlayedAsItsCharacterAndTheReturnPutsThePlayerBack()
+        {
+            Begin();
+            Play();
+            var player = SpawnPlayer(new Vector3(2, 1, 0));
+            host.Run("frame 2");
+            Assert.Equal((FellowName.Lanyon, "Lanyon", "Lanyon", new Vector3(2, 1, 0)),
+                (player.BasePlayer.CharacterType, player.bodyType, Lua.Run("return Actor[\"Player\"].CharacterType").AsString, player.transform.position));
+            Assert.Contains("CharacterTypeChanged : Lanyon", Log);
+
+            host.Run("publish ReturnToMainStoryCommand {\"IsCanceled\":false}");
+            host.Run("frame 2");
+            player = SpawnPlayer(Vector3.zero);
+            host.Run("frame 2");
+            Assert.Equal((FellowName.Utterson, "Utterson", new Vector3(1.5f, -2f, 0f)), (player.BasePlayer.CharacterType, player.bodyType, player.transform.position));
+        }
+
         [Fact]
         public void LeavingToTheMainMenuDuringAnEpisodeCancelsIt()
         {

@@ -38,15 +38,32 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void TransitionUnloadsOneSceneAndLoadsTheOther()
+        public void TransitionGoesThroughTheLoadingSceneAndSetsTheStatusOfTheSceneArrivedAt()
         {
             var host = Start();
-            host.Run("publish SceneTransitionCommand {\"UnloadSceneName\":\"IntroScene\",\"LoadSceneName\":\"MainMenuScene\"}");
+            var loads = new List<LoadSceneCommand>();
+            uFrameKernel.EventAggregator.GetEvent<LoadSceneCommand>().Subscribe(loads.Add);
+            var settings = new LevelSceneSettings();
+            host.Run("publish GameStatusChangeCommand {\"NextStatus\":\"Event\"}");
+            uFrameKernel.EventAggregator.Publish(new SceneTransitionCommand { UnloadSceneName = "IntroScene", LoadSceneName = "Level_01_A", LoadingType = LoadingType.Hint, SceneSettings = settings });
+            var loading = (LoadingSceneSettings)loads[0].Settings;
+            Assert.Equal(("LoadingScene", "IntroScene", "Level_01_A", LoadingType.Hint), (loads[0].SceneName, loading.prevSceneName, loading.nextSceneName, loading.loadingType));
+            Assert.Equal(GameStatus.Event, MMTools.GameManager.GameStatus);
             host.Run("frame 2");
             Assert.Null(Object.FindObjectOfType<IntroScene>());
+            Assert.Null(Object.FindObjectOfType<LoadingScene>());
+            Assert.Same(settings, Object.FindObjectOfType<LevelScene>().Settings);
+            Assert.Equal(GameStatus.Normal, MMTools.GameManager.GameStatus);
+            Assert.Equal("Level_01_A", DialogueLua.GetVariable("CurSceneName").AsString);
+
+            host.Run("publish SceneTransitionCommand {\"UnloadSceneName\":\"Level_09_Z\",\"LoadSceneName\":\"MainMenuScene\"}");
+            host.Run("frame 2");
             Assert.NotNull(Object.FindObjectOfType<MainMenuScene>());
-            Assert.Contains("MainMenuScene loaded through MainMenuSceneLoader", Log);
-            Assert.Equal("MainMenuScene", DialogueLua.GetVariable("CurSceneName").AsString);
+            Assert.NotNull(Object.FindObjectOfType<LevelScene>());
+            Assert.Equal(GameStatus.MainMenu, MMTools.GameManager.GameStatus);
+            host.Run("publish LoadSceneCommand {\"SceneName\":\"Level_02\"}");
+            host.Run("frame 2");
+            Assert.Equal(GameStatus.MainMenu, MMTools.GameManager.GameStatus);
         }
 
         [Fact]

@@ -115,7 +115,6 @@ namespace Welravia.Tests
         public void IconsGrowBobFadeAndTurnThePlayerToTheirOwner()
         {
             var o = Level("Characters/Player", "Characters/Lanyon", "Objects/LabKey");
-            o[0].GetComponent<BasePlayerView>().SetupCharacter("Player_Normal");
             var npcIcon = o[1].GetComponentInChildren<TriggerIconNewVC>();
             npcIcon.SetTriggerIconActive(true);
             host.Run("frame 6");
@@ -176,7 +175,6 @@ namespace Welravia.Tests
         public void ActivateBehaviorTreeEnablesTheTreesThatTurnACharacter()
         {
             var o = Level("Characters/Player", "Characters/Lanyon");
-            o[0].GetComponent<BasePlayerView>().SetupCharacter("Player_Normal");
             var tree = o[1].AddComponent<BehaviorTree>();
             tree.enabled = false;
             tree.AddTask(new SetCharacterDirectionByName { targetName = new SharedString { Value = "Player" }, directionIndex = new SharedInt { Value = 4 } });
@@ -192,7 +190,6 @@ namespace Welravia.Tests
         public void DirectionTasksTurnEightWaysAndFailWithoutACharacterOrBody()
         {
             var o = Level("Characters/Player", "Characters/Lanyon");
-            o[0].GetComponent<BasePlayerView>().SetupCharacter("Player_Normal");
             TaskStatus Turn(GameObject target, int index, bool none = false)
             {
                 var task = new SetCharacterDirection { target = new SharedGameObject { Value = target, IsNone = none }, directionIndex = new SharedInt { Value = index } };

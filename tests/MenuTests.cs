@@ -38,7 +38,7 @@ namespace Welravia.Tests
         [Fact]
         public void MainMenuStartsWithTapToStartThenOffersPlayLanguageResetCloudAndTerms()
         {
-            Boot("GameMessageUI", "BaseLanguageUI", "MenuScreen");
+            Boot("GameMessageUI", "BaseLanguageUI", "MenuScreen", "PauseUI");
             var clear = Heard<ClearMusicCommand>();
             var refresh = Heard<RefreshMusicCommand>();
             var cloud = Heard<OpenCloudServiceUICommand>();
@@ -79,6 +79,10 @@ namespace Welravia.Tests
             Assert.Equal(SoundLayer.Menu, clear.Single().SoundLayer);
             Assert.Equal((1f, 1.5f), (refresh.Single().FadeOutTime, refresh.Single().FadeInTime));
             Assert.Contains("[SceneTransition] MainMenuScene -> Level_01_A", Log);
+            host.Run("frame 2");
+            Assert.Contains("Level_01_A loaded through LevelSceneLoader", Log);
+            host.Run("key Escape");
+            Assert.True(Shown("PauseUI/UIContainer"));
         }
 
         [Fact]
@@ -132,6 +136,12 @@ namespace Welravia.Tests
             Assert.False(Shown("PauseUI/UIContainer"));
             Assert.Single(clearAll);
             Assert.Contains("[SceneTransition] Level_03_A -> MainMenuScene", Log);
+            host.Run("frame 2");
+            Assert.Equal(GameStatus.MainMenu, MMTools.GameManager.GameStatus);
+            host.Run("key Escape");
+            Assert.True(Shown("BaseModalPopupUI/UIContainer"));
+            host.Run("click " + Modal + "BtnGroup/BtnButton2");
+            Assert.Equal(GameStatus.MainMenu, MMTools.GameManager.GameStatus);
         }
 
         [Fact]

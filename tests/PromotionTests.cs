@@ -99,8 +99,8 @@ namespace Welravia.Tests
         public void PopupShowsThePricesAndCountdownAndABoughtPromotionDisablesItsButtonAndEndsThePromotion()
         {
             var host = Boot(null, "PromotionHUD", "PromotionPopupUI");
-            StandInStore.SetPrice(Package1, 33000, "KRW", "₩33,000");
-            StandInStore.SetPrice(Dc, 19800, "KRW", "₩19,800");
+            StandInStore.SetPrice(Package1, 33000, "KRW");
+            StandInStore.SetPrice(Dc, 19800, "KRW");
             host.Run("click " + Hud);
             Assert.False(Shown(Popup));
             host.Run("frame");

@@ -56,7 +56,7 @@ namespace Welravia.Tests
         public void ShopOpensWithPricesAndOwnedPacksSellsThroughTheStoreAndRewardsAWatchedAd()
         {
             var host = Start();
-            StandInStore.SetPrice(Tier1, 1200, "KRW", "₩1,200");
+            StandInStore.SetPrice(Tier1, 1200, "KRW");
             EncryptedStorage.AddProductToPurchasedNCIAPProductList("IAP_Package_Story");
             foreach (var layout in new[] { "IAPShopUI", "CurrencyUI", "BaseModalPopupUI" }) host.Run("spawn Prefabs/UI/" + layout);
             host.Run("frame");
@@ -219,10 +219,10 @@ namespace Welravia.Tests
 
             StartWith("BaseModalPopupUI");
             Assert.Null(IAPHelper.GetPriceText("unknown"));
-            StandInStore.SetPrice(Package1, 1200, "KRW", "₩1,200");
+            StandInStore.SetPrice(Package1, 1200, "KRW");
             Assert.Equal("₩ 1200", IAPHelper.GetPriceText(Package1));
             Assert.True(IAPHelper.IsKoreanMarket());
-            StandInStore.SetPrice(Package1, 12, "EUR", "€12");
+            StandInStore.SetPrice(Package1, 12, "EUR");
             Assert.Equal("€ 12", IAPHelper.GetPriceText(Package1));
             Assert.False(IAPHelper.IsKoreanMarket());
             IAPHelper.RestorePurchases();

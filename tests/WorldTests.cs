@@ -85,7 +85,6 @@ namespace Welravia.Tests
             var o = Level("Characters/Player", "Characters/Lanyon");
             host.Run("frame 2");
             var view = o[0].GetComponent<BasePlayerView>();
-            view.SetupCharacter("Player_Normal");
             var body = view.characterAutoAction;
             Assert.Equal(("Body", "Utterson", CharacterDirectionType.Down, true, "Idle"),
                 (view.body.name, view.bodyType, body.characterDirectionType, body.isDirectionChangeAvailable, body.idleAnimationName));
@@ -116,7 +115,7 @@ namespace Welravia.Tests
             var player = Level("Characters/Player")[0];
             host.Run("frame 2");
             var view = player.GetComponent<BasePlayerView>();
-            view.SetupCharacter("Player_Normal");
+            Assert.True(Example.Host.Find("Player/Body").activeSelf);
             host.Run("touch 1000 360");
             Assert.Equal(new Vector3(5, 0, 0), Example.Host.Find("TouchPointerUI").transform.position);
             host.Run("frame 10");
@@ -134,7 +133,6 @@ namespace Welravia.Tests
             var o = Level("Characters/Player", "Characters/Lanyon");
             host.Run("frame 2");
             var view = o[0].GetComponent<BasePlayerView>();
-            view.SetupCharacter("Player_Normal");
             host.Run("touch 1000 360 Player/TriggerIcon/Button");
             host.Run("touch 645 360");
             host.Run("touch 1000 360 Lanyon");
@@ -170,16 +168,21 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void AnUnlockedInnerPortalTakesThePlayerToTheNextLevel()
+        public void AnUnlockedInnerPortalTakesThePlayerToTheNextLevelAsTheSameCharacter()
         {
-            Level("Characters/Player", "Objects/Portal");
+            var player = Level("Characters/Player", "Objects/Portal")[0].GetComponent<BasePlayerView>();
             host.Run("frame 2");
+            player.ExecuteSetPlayerCharacterType(new SetPlayerCharacterTypeCommand { CharacterType = FellowName.Lanyon });
             host.Run("trigger enter Portal/TriggerBox Player/TriggerBox");
             host.Run("trigger stay Portal/TriggerBox Player/TriggerBox");
             host.Run("frame 2");
             Assert.Contains("[SceneTransition] Level_03_A -> Level_03_C", Log);
+            Assert.Contains("LoadingScene loaded", Log);
             var level = Object.FindObjectOfType<LevelScene>();
-            Assert.Equal(("Level_03_C", "Level_03_A"), (level.sceneName, level.Settings.prevSceneName));
+            Assert.Equal(("Level_03_C", "Level_03_A", "Level_03_C"), (level.sceneName, level.Settings.prevSceneName, PixelCrushers.DialogueSystem.DialogueLua.GetVariable("CurSceneName").AsString));
+            player = Example.Host.Spawn("Prefabs/Characters/Player").GetComponent<BasePlayerView>();
+            host.Run("frame 2");
+            Assert.Equal((FellowName.Lanyon, "Lanyon"), (player.BasePlayer.CharacterType, player.bodyType));
         }
 
         [Fact]
@@ -222,7 +225,8 @@ namespace Welravia.Tests
             var heard = new List<PlayerCharacterChangedEvent>();
             uFrameKernel.EventAggregator.GetEvent<PlayerCharacterChangedEvent>().Subscribe(heard.Add);
             player.ExecuteSetPlayerCharacterType(new SetPlayerCharacterTypeCommand { CharacterType = FellowName.Lanyon });
-            Assert.Equal(FellowName.Lanyon, player.BasePlayer.CharacterType);
+            Assert.Equal((FellowName.Lanyon, "Lanyon", "Lanyon"), (player.BasePlayer.CharacterType, player.bodyType,
+                PixelCrushers.DialogueSystem.DialogueLua.GetActorField("Player", "CharacterType").AsString));
             Assert.Contains("CharacterTypeChanged : Lanyon", Log);
             Assert.Equal("Lanyon", heard.Single().nextPlayerName);
         }

@@ -21,10 +21,6 @@ namespace Welravia
     {
         OnScreen,
         NewScreen,
-        NotificationUI,
-        ShortageOfCurrency,
-        Warning,
-        QuitGame,
     }
 
     /// <summary>

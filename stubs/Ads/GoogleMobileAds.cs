@@ -37,7 +37,6 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; internal set; }
     }
 
     public class RewardBasedVideoAd
@@ -53,7 +52,7 @@ namespace GoogleMobileAds.Api
         {
             if (StandInAds.fills.Count == 0)
             {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
                 return;
             }
             loaded = StandInAds.fills.Dequeue();

@@ -138,9 +138,8 @@ namespace PixelCrushers.DialogueSystem
 
     public class BarkHistory
     {
-        internal readonly BarkOrder order;
         internal int index;
-        public BarkHistory(BarkOrder order) { this.order = order; }
+        public BarkHistory(BarkOrder order) { }
     }
 
     /// <summary>Names the actor on its GameObject; only its presence is used here.</summary>

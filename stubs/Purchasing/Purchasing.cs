@@ -58,7 +58,6 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public string localizedPriceString { get; internal set; } = "";
         public string isoCurrencyCode { get; internal set; } = "";
         public decimal localizedPrice { get; internal set; }
     }
@@ -124,12 +123,11 @@ namespace UnityEngine.Purchasing
         }
 
         /// <summary>Test hook: gives a configured product a known price.</summary>
-        public static void SetPrice(string id, decimal price, string isoCurrencyCode, string priceString)
+        public static void SetPrice(string id, decimal price, string isoCurrencyCode)
         {
             var metadata = Find(id).metadata;
             metadata.localizedPrice = price;
             metadata.isoCurrencyCode = isoCurrencyCode;
-            metadata.localizedPriceString = priceString;
         }
 
         /// <summary>Test hook: the store delivers a purchase of a configured product to the listener's ProcessPurchase.</summary>

@@ -53,8 +53,6 @@ namespace UnityEngine.SceneManagement
             return s;
         }
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
         public static int sceneCount { get { return Loaded.Count; } }
         public static Scene GetSceneAt(int index) { return new Scene(Loaded[index]); }
 
@@ -71,7 +69,6 @@ namespace UnityEngine.SceneManagement
             var root = new GameObject(name, false, data);
             if (rootType != null) root.AddComponent(rootType);
             var scene = new Scene(data);
-            sceneLoaded?.Invoke(scene, mode);
             return scene;
         }
 

@@ -69,7 +69,6 @@ namespace uFrame.Json
         public JSONData(string value) { node = JsonValue.Create(value); }
         public JSONData(int value) { node = JsonValue.Create(value); }
         public JSONData(float value) { node = JsonValue.Create(value); }
-        public JSONData(double value) { node = JsonValue.Create(value); }
         public JSONData(bool value) { node = JsonValue.Create(value); }
         public JSONData(UnityEngine.Vector3 value) { node = new JsonObject { ["x"] = value.x, ["y"] = value.y, ["z"] = value.z }; }
     }
