@@ -38,6 +38,7 @@ namespace Welravia
         Level_01,
         Level_02,
         Level_03,
+        Level_18,
     }
 
     /// <summary>
