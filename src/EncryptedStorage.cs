@@ -4,6 +4,7 @@ using uFrame.Kernel;
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public static partial class EncryptedStorage
 {
@@ -120,14 +121,14 @@ public static partial class EncryptedStorage
 
         if (!ObscuredPrefs.HasKey(KEY_LAST_WATCH_ADS_DATE))
         {
-            ObscuredPrefs.SetString(KEY_LAST_WATCH_ADS_DATE, DateTime.MinValue.ToString());
+            ObscuredPrefs.SetString(KEY_LAST_WATCH_ADS_DATE, DateTime.MinValue.ToString(CultureInfo.InvariantCulture));
         }
 
         if (!ObscuredPrefs.HasKey(KEY_FIRST_PLAY_DATE))
         {
             // The first play date is stamped with the local time of the first run, as text in the
-            // current culture's format.
-            ObscuredPrefs.SetString(KEY_FIRST_PLAY_DATE, DateTime.Now.ToString());
+            // invariant culture's format.
+            ObscuredPrefs.SetString(KEY_FIRST_PLAY_DATE, DateTime.Now.ToString(CultureInfo.InvariantCulture));
         }
 
         if (!ObscuredPrefs.HasKey(KEY_FREE_HINT_USED))
@@ -443,20 +444,20 @@ public static partial class EncryptedStorage
 
     #region DateTime
     /// <summary>
-    /// Parses using the current culture, so a string saved under another culture's format may fail
-    /// to convert and throw.
+    /// Dates are kept in the invariant culture's format, so a change of the device's language or
+    /// region still reads them.
     /// </summary>
     public static DateTime GetDateTime(string key)
     {
         if (ObscuredPrefs.HasKey(key))
-            return Convert.ToDateTime(ObscuredPrefs.GetString(key));
+            return Convert.ToDateTime(ObscuredPrefs.GetString(key), CultureInfo.InvariantCulture);
         else
             return DateTime.MinValue;
     }
 
     public static void SetDateTime(string key, DateTime dateTime)
     {
-        ObscuredPrefs.SetString(key, dateTime.ToString());
+        ObscuredPrefs.SetString(key, dateTime.ToString(CultureInfo.InvariantCulture));
     }
     #endregion Date
 
@@ -469,10 +470,10 @@ public static partial class EncryptedStorage
     {
         ObscuredPrefs.SetString(KEY_PURCHASED_PRODUCT, string.Empty);
         ObscuredPrefs.SetString(KEY_REWARDED_PRODUCT, string.Empty);
-        ObscuredPrefs.SetString(KEY_LAST_WATCH_ADS_DATE, DateTime.MinValue.ToString());
+        ObscuredPrefs.SetString(KEY_LAST_WATCH_ADS_DATE, DateTime.MinValue.ToString(CultureInfo.InvariantCulture));
         // The first play date is reset to MinValue rather than the current time, unlike the value
         // stored on first launch.
-        ObscuredPrefs.SetString(KEY_FIRST_PLAY_DATE, DateTime.MinValue.ToString());
+        ObscuredPrefs.SetString(KEY_FIRST_PLAY_DATE, DateTime.MinValue.ToString(CultureInfo.InvariantCulture));
 
         uFrame.Kernel.uFrameKernel.Instance.Publish(new EncryptedStorageResetedEvent());
     }

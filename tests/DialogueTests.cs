@@ -56,7 +56,7 @@ namespace Welravia.Tests
             Assert.Equal("Normal", DialogueLua.GetActorField("Lab Key", "Status").AsString);
             Assert.True(Lua.IsTrue("Actor[\"Lab_Key\"].ObjectType == \"Item\""));
             Assert.Equal(3.5f, DialogueManager.Instance.MasterDatabase.GetActor("Player").LookupFloat("Speed"));
-            Assert.Equal("Gossip/Lanyon", DialogueManager.MasterDatabase.GetConversation(3).Title);
+            Assert.Equal("GossipTouch/Lanyon", DialogueManager.MasterDatabase.GetConversation(3).Title);
             Assert.Equal("1.4.2", DialogueManager.DatabaseManager.DefaultDatabase.version);
 
             Assert.Equal("실험실을 조사하자", DialogueLua.GetLocalizedQuestField("Quest_1", "Entry_1_Hint").AsString);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using uFrame.Kernel;
 using UniRx;
 using UnityEngine;
@@ -79,8 +80,12 @@ namespace Welravia.Tests
         public void DatesRoundTripAndResetClearsListsButKeepsCrowns()
         {
             var when = new DateTime(2026, 12, 1, 10, 30, 0);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
             EncryptedStorage.SetDateTime("Key_LastWatchAdsDate", when);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
             Assert.Equal(when, EncryptedStorage.GetDateTime("Key_LastWatchAdsDate"));
+            CultureInfo.CurrentCulture = culture;
             Assert.Equal(DateTime.MinValue, EncryptedStorage.GetDateTime("Key_Missing"));
 
             EncryptedStorage.IncreaseCurrency(40);

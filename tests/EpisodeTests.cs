@@ -99,7 +99,7 @@ namespace Welravia.Tests
         public void PlayAfterASucceededQuestKeepsItsStartAndResetsIt()
         {
             Begin();
-            host.Run("lua Quest[\"Quest_3\"].State = \"success\"; Quest[\"Quest_3\"].Entry_1_State = \"success\"; Quest[\"Quest_18\"].State = \"failure\"; Quest[\"Quest_18\"].StartPlayerCharacterType = \"\"");
+            host.Run("lua Quest[\"Quest_3\"].State = \"success\"; Quest[\"Quest_3\"].Entry_1_State = \"success\"; Quest[\"Quest_3\"].Entry_1_Level = \"03_A,03_B\"; Quest[\"Quest_18\"].State = \"failure\"; Quest[\"Quest_18\"].StartPlayerCharacterType = \"\"");
             Play();
             Assert.Equal(new[] { "Level_03_A", "(0.0, 0.0, 0.0)", "1885.10.11", "Quest_2", "Quest_2_1", "Quest_1", "Quest_1_2", "Utterson" }, KeptValues());
             Assert.Equal(new[] { QuestState.Unassigned, QuestState.Unassigned, QuestState.Unassigned },

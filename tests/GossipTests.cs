@@ -91,16 +91,12 @@ namespace Welravia.Tests
             host.Run("click Player/TriggerIcon/Button");
             Assert.Contains("Bark Player: The laboratory light is on again.", Log);
 
+            host.Run("wait 2.5");
             host.Run("publish PlayerCharacterChangedEvent {\"nextPlayerName\":\"Lanyon\"}");
             host.Run("publish LevelStartReadyEvent {\"State\":\"Start\"}");
             Status("Normal");
             host.Run("click Player/TriggerIcon/Button");
-            Assert.Equal("GossipTouch/Player", gossips.Last().conversationTitle);
-            host.Run("wait 2.5");
-            host.Run("publish ResetGameDataCommand");
-            Status("Normal");
-            host.Run("click Player/TriggerIcon/Button");
-            Assert.Equal("Gossip/Lanyon", gossips.Last().conversationTitle);
+            Assert.Equal("GossipTouch/Lanyon", gossips.Last().conversationTitle);
             Assert.Contains("Bark Player: Jekyll has not been seen for days.", Log);
 
             host.Run("wait 2.5");
@@ -201,8 +197,8 @@ namespace Welravia.Tests
             Assert.Equal(TaskStatus.Success, Turn(o[0], 8));
             Assert.Contains("wrong direction input : 8", Log);
             Assert.Equal(CharacterDirectionType.RightDown, Facing(o[0]));
-            Assert.Equal(TaskStatus.Failure, Turn(o[0], 0, true));
-            Assert.Contains("character not exist : Player", Log);
+            Assert.Equal(TaskStatus.Failure, Turn(null, 0, true));
+            Assert.Contains("character not exist : null", Log);
             Assert.Equal(TaskStatus.Failure, Turn(o[1], 0));
             Assert.Contains("no CharacterAutoAction component : Lanyon", Log);
             var byName = new SetCharacterDirectionByName { targetName = new SharedString { Value = "Nobody" }, directionIndex = new SharedInt() };

@@ -73,7 +73,7 @@ namespace Welravia.Tests
         {
             var host = Boot(DateTime.Now.AddHours(-1), "PromotionHUD");
             Assert.True(Shown(Hud));
-            Assert.Matches("^22:59:5[89]$", Text(Hud + "/TextTimeRemaining"));
+            Assert.Matches("^70:59:5[89]$", Text(Hud + "/TextTimeRemaining"));
             host.Run("publish GameStatusChangeCommand {\"NextStatus\":\"Event\"}");
             Assert.False(Shown(Hud + "/TextTimeRemaining"));
             host.Run("publish GameStatusChangeCommand {\"NextStatus\":\"Normal\"}");
@@ -106,7 +106,7 @@ namespace Welravia.Tests
             host.Run("frame");
             Assert.True(Shown(Popup));
             Assert.Equal(new[] { "₩ 33000", "₩ 19800" }, new[] { Text(Popup + "/Top/Price/StorePrice/Price/Text"), Text(Popup + "/Top/Price/SpecialPrice/Price/Text") });
-            Assert.Matches("^23:59:5[89]$", Text(Popup + "/Bottom/TimeRemaining/TextTimeRemaining"));
+            Assert.Matches("^71:59:5[89]$", Text(Popup + "/Bottom/TimeRemaining/TextTimeRemaining"));
             Assert.Equal(GameStatus.Popup, MMTools.GameManager.GameStatus);
             Assert.False(Shown(Hud + "/TextTimeRemaining"));
             host.Run("click " + Popup + "/Bottom/PurchaseButton");
@@ -137,7 +137,7 @@ namespace Welravia.Tests
             Assert.Equal("<sprite name=\"Gold\"> 30", Text(Crown + "/ReceiveButton/Text"));
             Assert.False(Enabled(Crown + "/ReceiveButton"));
             Assert.True(Shown(Crown + "/ReceiveButton/ImageDisable"));
-            Assert.Matches("^23:59:5[89]$", Text(Crown + "/TimeRemaining/TextTimeRemaining"));
+            Assert.Matches("^167:59:5[89]$", Text(Crown + "/TimeRemaining/TextTimeRemaining"));
             host.Run("click " + Crown + "/CloseButton");
             Assert.False(Shown(Crown));
 

@@ -138,6 +138,8 @@ namespace Welravia.Tests
             host.Run("touch 1000 360 Lanyon");
             view.BasePlayer.BlockControl = true;
             host.Run("touch 1000 360");
+            o[1].layer = 8;
+            host.Run("touch 1000 360 Lanyon");
             host.Run("frame 30");
             Assert.Equal(Vector3.zero, o[0].transform.position);
             Assert.Equal(Vector3.zero, Example.Host.Find("TouchPointerUI").transform.position);

@@ -70,8 +70,10 @@ namespace Welravia
             if (_polyNav != null)
             {
                 _polyNav.primeGoal = transform.position;
-                // Re-subscribes the handlers that OnDisable removed; Awake subscribes once as
-                // well, so the first enable after Awake leaves each handler attached twice.
+                // Re-subscribes the handlers that OnDisable removed; those Awake attached are
+                // removed first, so each handler stays attached once.
+                _polyNav.OnDestinationReached -= OnDestinationReached;
+                _polyNav.OnDestinationInvalid -= OnDestinationInvalid;
                 _polyNav.OnDestinationReached += OnDestinationReached;
                 _polyNav.OnDestinationInvalid += OnDestinationInvalid;
             }
@@ -271,7 +273,7 @@ namespace Welravia
         {
             Debug.Log($"SetupBody. bodyType : {gdeGameObjectStatus.bodyType}", gameObject);
             // If bodyType is empty, the old body and the animation stay as they are;
-            // SetupAnimationClip then works on whatever body already exists, or on null.
+            // SetupAnimationClip then works on whatever body already exists, and skips with none.
             if (string.IsNullOrEmpty(gdeGameObjectStatus.bodyType))
             {
                 Debug.LogWarningFormat("bodyType is empty or null. please input bodyType. ObjectName : {0}, Key : {1}", name, gdeGameObjectStatus.Key);
@@ -336,7 +338,7 @@ namespace Welravia
             Debug.Log($"[SetupAnimationClip] {gdeGameObjectStatus.defaultAnimationName}", gameObject);
 
             // An empty default animation leaves the body's current idle animation in place.
-            if (string.IsNullOrEmpty(gdeGameObjectStatus.defaultAnimationName))
+            if (string.IsNullOrEmpty(gdeGameObjectStatus.defaultAnimationName) || characterAutoAction == null)
             {
                 Debug.Log($"default animation is empty : {gdeGameObjectStatus.Key}", gameObject);
                 return;

@@ -61,8 +61,7 @@ namespace Welravia
             if (_isInitialized == false)
             {
                 SubscribeEvent();
-                // The title starts with "GossipTouch/" here but is rebuilt with "Gossip/" when the
-                // player character changes, so the two prefixes lead to different conversations.
+                // The title is rebuilt with the same prefix when the player character changes.
                 _gossipTouchConversationTitle = $"GossipTouch/{BasePlayer.NameInDB}";
                 _isInitialized = true;
             }
@@ -200,7 +199,8 @@ namespace Welravia
             }).DisposeWith(_basePlayerView);
             _basePlayerView.OnEvent<PlayerCharacterChangedEvent>().Subscribe(a =>
             {
-                _gossipTouchConversationTitle = $"Gossip/{a.nextPlayerName}";
+                _gossipTouchConversationTitle = $"GossipTouch/{a.nextPlayerName}";
+                OnResetGameData();
             }).DisposeWith(_basePlayerView);
             _basePlayerView.OnEvent<ResetGameDataCommand>().Subscribe(_ =>
             {

@@ -39,6 +39,7 @@ namespace Welravia
             EasyTouch.On_TouchUp -= OnTouchUp;
             EasyTouch.On_OverUIElement -= OnOverUIElement;
             EasyTouch.On_UIElementTouchUp -= OnUIElementTouchUp;
+            Destroy(_goTouchPointerUI);
         }
 
         /// <summary>
@@ -55,8 +56,8 @@ namespace Welravia
             GameObject goTouchPointUIPrefab = ResourceManager.Load<GameObject>("Prefabs/UI/", "TouchPointerUI",
                                                                                ResourceManager.CacheLifeTime.None);
             _goTouchPointerUI = Instantiate(goTouchPointUIPrefab);
-            // The pointer survives scene loads. It is created once per Awake and never destroyed
-            // here.
+            // The pointer survives scene loads. It is created once per Awake and destroyed with
+            // this controller.
             DontDestroyOnLoad(_goTouchPointerUI);
             _animTouchPointerUI = _goTouchPointerUI.GetComponent<Animator>();
         }
@@ -100,6 +101,7 @@ namespace Welravia
                 _isTouchDownOverPickableLayer = false;
                 return;
             }
+            _isTouchDownOverPickableLayer = false;
             if (BasePlayer.IsControllable == false)
             {
                 return;

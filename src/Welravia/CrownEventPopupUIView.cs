@@ -6,6 +6,7 @@ using System;
 using TMPro;
 using GameDataEditor;
 using System.Text;
+using System.Globalization;
 using Welravia.Utils.Extensions;
 using UniRx;
 using uFrame.Kernel;
@@ -100,7 +101,7 @@ namespace Welravia
             // The remaining time is recomputed from the stored start date and period on every tick
             // rather than decremented, so waits longer than one second, such as a paused or
             // backgrounded app, cannot make the countdown drift.
-            TimeSpan timespan = MMTools.GetTimeRemainingTimespan(Convert.ToDateTime(_crownEventGDEData.crownEventStartDate) ,_crownEventGDEData.periodMinute);
+            TimeSpan timespan = MMTools.GetTimeRemainingTimespan(Convert.ToDateTime(_crownEventGDEData.crownEventStartDate, CultureInfo.InvariantCulture) ,_crownEventGDEData.periodMinute);
             var sb = new StringBuilder();
             _timeRemaining.gameObject.SetActive(true);
             
@@ -109,13 +110,12 @@ namespace Welravia
             while (timespan.TotalSeconds > double.Epsilon)
             {
                 sb.Clear();
-                // Only hours, minutes and seconds are written, so the day part of a longer span
-                // does not appear in the text.
-                sb.AppendFormat("{0}:{1:D2}:{2:D2}",timespan.Hours,timespan.Minutes,timespan.Seconds);
+                // Whole hours, days included, then minutes and seconds.
+                sb.AppendFormat("{0}:{1:D2}:{2:D2}",(int)timespan.TotalHours,timespan.Minutes,timespan.Seconds);
                 _timeRemainingText.text = sb.ToString();
                 // Realtime wait keeps the countdown ticking while Time.timeScale is zero.
                 yield return new WaitForSecondsRealtime(1f);
-                timespan = MMTools.GetTimeRemainingTimespan(Convert.ToDateTime(_crownEventGDEData.crownEventStartDate) ,_crownEventGDEData.periodMinute);
+                timespan = MMTools.GetTimeRemainingTimespan(Convert.ToDateTime(_crownEventGDEData.crownEventStartDate, CultureInfo.InvariantCulture) ,_crownEventGDEData.periodMinute);
             }
             
             _timeRemaining.gameObject.SetActive(false);

@@ -115,7 +115,7 @@ namespace Welravia
             // That quest's events are then reset so it replays from its start.
             if (PixelCrushers.DialogueSystem.QuestLog.GetQuestState(lastQuestMainName) == PixelCrushers.DialogueSystem.QuestState.Success)
             {
-                PixelCrushers.DialogueSystem.DialogueLua.SetVariable("SceneNameJustBeforeIAPQuestEvent", "Level_" + PixelCrushers.DialogueSystem.DialogueLua.GetQuestField(lastQuestMainName, "Entry_1_Level").AsString);
+                PixelCrushers.DialogueSystem.DialogueLua.SetVariable("SceneNameJustBeforeIAPQuestEvent", "Level_" + PixelCrushers.DialogueSystem.DialogueLua.GetQuestField(lastQuestMainName, "Entry_1_Level").AsString.Split(',')[0]);
                 PixelCrushers.DialogueSystem.DialogueLua.SetVariable("PlayerPositionJustBeforeIAPQuestEvent", Vector3.zero);
                 PixelCrushers.DialogueSystem.DialogueLua.SetVariable("LastQuestDateJustBeforeIAPQuestEvent", PixelCrushers.DialogueSystem.DialogueLua.GetQuestField(lastQuestMainName, "Entry_1_Date").AsString);
 

@@ -2,6 +2,7 @@ using GameDataEditor;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using uFrame.Kernel;
@@ -139,11 +140,11 @@ namespace Welravia
             // process when crown event is started;
             if (string.IsNullOrEmpty(_gdeCrownEventDict[gdeKey].crownEventStartDate))
             {
-                _gdeCrownEventDict[gdeKey].crownEventStartDate = DateTime.Now.ToString();
+                _gdeCrownEventDict[gdeKey].crownEventStartDate = DateTime.Now.ToString(CultureInfo.InvariantCulture);
                 GDEDataManager.Save();
             }
             
-            DateTime crownEventStartDate = Convert.ToDateTime(_gdeCrownEventDict[gdeKey].crownEventStartDate);
+            DateTime crownEventStartDate = Convert.ToDateTime(_gdeCrownEventDict[gdeKey].crownEventStartDate, CultureInfo.InvariantCulture);
             
             bool isCrownEventTimeOver = MMTools.IsTimeOver(crownEventStartDate, _gdeCrownEventDict[gdeKey].periodMinute);
             
@@ -156,11 +157,11 @@ namespace Welravia
             // process when promotion is started;
             if (!ObscuredPrefs.HasKey(_gdePromotionDict[gdeKey].promotionStartDateOPKey))
             {
-                ObscuredPrefs.SetString(_gdePromotionDict[gdeKey].promotionStartDateOPKey, DateTime.Now.ToString());
+                ObscuredPrefs.SetString(_gdePromotionDict[gdeKey].promotionStartDateOPKey, DateTime.Now.ToString(CultureInfo.InvariantCulture));
                 GDEDataManager.Save();
             }
             
-            DateTime promotionStartDate = Convert.ToDateTime(ObscuredPrefs.GetString(_gdePromotionDict[gdeKey].promotionStartDateOPKey));
+            DateTime promotionStartDate = Convert.ToDateTime(ObscuredPrefs.GetString(_gdePromotionDict[gdeKey].promotionStartDateOPKey), CultureInfo.InvariantCulture);
             bool isPromotionTimeOver = MMTools.IsTimeOver(promotionStartDate, _gdePromotionDict[gdeKey].periodMinute);
             bool isPromotionPurchase = EncryptedStorage.IsNCIAPProductPurchased(_gdePromotionDict[gdeKey].productID);
             

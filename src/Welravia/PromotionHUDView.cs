@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Text;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using Welravia;
@@ -112,18 +113,18 @@ namespace Welravia {
             _updateTimerCoroutine = StartCoroutine(UpdateTimer());
         }
         private IEnumerator UpdateTimer() {
-            // The start date comes from ObscuredPrefs as a string; Convert.ToDateTime throws if
-            // the key is missing or the format does not parse.
-            var promotionStartDateTime = Convert.ToDateTime((ObscuredPrefs.GetString(_promotionGDEData.promotionStartDateOPKey)));
+            // The start date comes from ObscuredPrefs as a string in the invariant culture's format;
+            // Convert.ToDateTime throws if the key is missing or the format does not parse.
+            var promotionStartDateTime = Convert.ToDateTime((ObscuredPrefs.GetString(_promotionGDEData.promotionStartDateOPKey)), CultureInfo.InvariantCulture);
             var timespan = MMTools.GetTimeRemainingTimespan(promotionStartDateTime, _promotionGDEData.periodMinute);
 
             _timeRemainingText.gameObject.SetActive(true);
             _hudButton.gameObject.SetActive(true);
-            // A timespan of zero or less ends the loop. Hours ignores days, so 25h 3m 7s shows as
-            // 1:03:07.
+            // A timespan of zero or less ends the loop. Days count as hours, so 25h 3m 7s shows as
+            // 25:03:07.
             while (timespan.TotalSeconds > double.Epsilon) {
                 _updateTimerStringBuilder.Clear();
-                _updateTimerStringBuilder.AppendFormat("{0}:{1:D2}:{2:D2}", timespan.Hours, timespan.Minutes, timespan.Seconds);
+                _updateTimerStringBuilder.AppendFormat("{0}:{1:D2}:{2:D2}", (int)timespan.TotalHours, timespan.Minutes, timespan.Seconds);
                 _timeRemainingText.text = _updateTimerStringBuilder.ToString();
                 // Real-time wait, so the countdown keeps ticking even when Time.timeScale is zero.
                 yield return new WaitForSecondsRealtime(1f);

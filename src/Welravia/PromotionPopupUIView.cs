@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Text;
+using System.Globalization;
 using Welravia;
 using Welravia.Scene.World;
 using PixelCrushers.DialogueSystem;
@@ -112,7 +113,7 @@ namespace Welravia {
             _updateTimerCoroutine = StartCoroutine(UpdateTimer());
         }
         private IEnumerator UpdateTimer() {
-            var promotionStartDateTime = Convert.ToDateTime((CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(_promotionGDEData.promotionStartDateOPKey)));
+            var promotionStartDateTime = Convert.ToDateTime((CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(_promotionGDEData.promotionStartDateOPKey)), CultureInfo.InvariantCulture);
             var timespan = MMTools.GetTimeRemainingTimespan(promotionStartDateTime, _promotionGDEData.periodMinute);
 
             _timeRemaining.gameObject.SetActive(true);
@@ -120,7 +121,7 @@ namespace Welravia {
             // from the HUD's TimeOut event.
             while (timespan.TotalSeconds > double.Epsilon) {
                 _updateTimerStringBuilder.Clear();
-                _updateTimerStringBuilder.AppendFormat("{0}:{1:D2}:{2:D2}", timespan.Hours, timespan.Minutes, timespan.Seconds);
+                _updateTimerStringBuilder.AppendFormat("{0}:{1:D2}:{2:D2}", (int)timespan.TotalHours, timespan.Minutes, timespan.Seconds);
                 _timeRemainingText.text = _updateTimerStringBuilder.ToString();
                 yield return new WaitForSecondsRealtime(1f);
                 

@@ -36,7 +36,7 @@ namespace Welravia
         /// The image.
         /// </summary>
         Image _triggerIconImage;
-        float maxUpAndDown = 0.003f;
+        float maxUpAndDown = 0.05f;
         float speed = 200.0f;
         /// <summary>
         /// Factor from degrees to radians: 2π/360 ≈ 0.01745, so 90° becomes π/2.
@@ -93,6 +93,7 @@ namespace Welravia
                 float distance = speed * Time.deltaTime;
                 if (distance > 0)
                 {
+                    float prevAngle = angle;
                     angle = angle + distance;
                     // Keeps the angle within 0 to 360. At 200 degrees per second one bob takes 1.8
                     // s.
@@ -101,9 +102,9 @@ namespace Welravia
                         angle = angle - 360;
                     }
 
-                    // Adds a sine offset to the current position each frame rather than to a fixed
-                    // base, so the height drifts by up to 0.003 per frame.
-                    transform.position = new Vector3(transform.position.x, transform.position.y + maxUpAndDown * Mathf.Sin(angle * toDegrees), transform.position.z);
+                    // Moves by the change of the sine offset, so the icon bobs around its anchor by
+                    // maxUpAndDown at any frame rate.
+                    transform.position = new Vector3(transform.position.x, transform.position.y + maxUpAndDown * (Mathf.Sin(angle * toDegrees) - Mathf.Sin(prevAngle * toDegrees)), transform.position.z);
                 }
             }
         }

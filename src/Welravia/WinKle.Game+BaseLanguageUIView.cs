@@ -116,15 +116,16 @@ namespace Welravia
         }
 
         /// <summary>
-        /// Handlers fire on both turning on and off, so the early return stops a repeat save and
-        /// event when the current language is reselected or SetCurrentToggle sets it on open.
+        /// Handlers fire on both turning on and off; turning off does nothing, and the early return
+        /// stops a repeat save and event when the current language is reselected or SetCurrentToggle
+        /// sets it on open.
         /// </summary>
         private void OnKoreanToggleSelected(bool active)
         {
             Debug.Log("[OnKoreanToggleSelected] " + active);
             // "kr" counts as already Korean, so a stored "kr" is never rewritten to "ko" unless
             // another language is picked first.
-            if (string.Equals(Localization.Language, "kr") || string.Equals(Localization.Language, "ko")) return;
+            if (!active || string.Equals(Localization.Language, "kr") || string.Equals(Localization.Language, "ko")) return;
 
             Localization.Language = "ko";
             // Saved after assigning so the stored value is whatever Localization.Language now
@@ -142,7 +143,7 @@ namespace Welravia
         private void OnEnglishToggleSelected(bool active)
         {
             Debug.Log("[OnEnglishToggleSelected] " + active);
-            if (string.Equals(Localization.Language, "en")) return;
+            if (!active || string.Equals(Localization.Language, "en")) return;
 
             Localization.Language = "en";
             ObscuredPrefs.SetString("Key_Language", Localization.Language);
@@ -156,7 +157,7 @@ namespace Welravia
         private void OnJapaneseToggleSelected(bool active)
         {
             Debug.Log("[OnJapaneseToggleSelected] " + active);
-            if (string.Equals(Localization.Language, "ja")) return;
+            if (!active || string.Equals(Localization.Language, "ja")) return;
 
             Localization.Language = "ja";
             ObscuredPrefs.SetString("Key_Language", Localization.Language);
@@ -170,7 +171,7 @@ namespace Welravia
         private void OnChineseSimplifiedToggleSelected(bool active)
         {
             Debug.Log("[OnChineseSimplifiedToggleSelected] " + active);
-            if (string.Equals(Localization.Language, "zhchs")) return;
+            if (!active || string.Equals(Localization.Language, "zhchs")) return;
 
             Localization.Language = "zhchs";
             ObscuredPrefs.SetString("Key_Language", Localization.Language);
@@ -184,7 +185,7 @@ namespace Welravia
         private void OnChineseTraditionalToggleSelected(bool active)
         {
             Debug.Log("[OnChineseTraditionalToggleSelected] " + active);
-            if (string.Equals(Localization.Language, "zhcht")) return;
+            if (!active || string.Equals(Localization.Language, "zhcht")) return;
 
             Localization.Language = "zhcht";
             ObscuredPrefs.SetString("Key_Language", Localization.Language);

@@ -37,7 +37,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             if (target.IsNone)
             {
-                Debug.LogError("character not exist : " + target.Value.name);
+                Debug.LogError("character not exist : " + target);
                 Debug.Log("CharacterDirection End");
                 return TaskStatus.Failure;
             }
