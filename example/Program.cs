@@ -42,9 +42,9 @@ namespace Welravia.Example
             kernel.SetActive(false);
             kernel.AddComponent<uFrameKernel>();
             kernel.AddComponent<Jekyll_GameSystemLoader>();
-            var game = typeof(Jekyll_GameSystemLoader).Assembly.GetTypes();
-            foreach (var type in game.Where(t => !t.IsAbstract && (typeof(SceneLoader).IsAssignableFrom(t) || typeof(SystemServiceMonoBehavior).IsAssignableFrom(t))))
-                if (!game.Any(t => t.BaseType == type)) kernel.AddComponent(type);
+            var gameTypes = typeof(Jekyll_GameSystemLoader).Assembly.GetTypes();
+            foreach (var type in gameTypes.Where(t => !t.IsAbstract && (typeof(SceneLoader).IsAssignableFrom(t) || typeof(SystemServiceMonoBehavior).IsAssignableFrom(t))))
+                if (!gameTypes.Any(t => t.BaseType == type)) kernel.AddComponent(type);
             kernel.SetActive(true);
             SceneManager.LoadScene(FirstScene, LoadSceneMode.Additive);
             for (int i = 0; i < 600 && !uFrameKernel.IsKernelLoaded; i++) Engine.Frame();

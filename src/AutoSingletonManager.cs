@@ -49,13 +49,13 @@ public abstract class AutoSingletonManager<T> : AutoSingletonManager where T : A
     /// </summary>
     public static void InitInstance(bool shouldInitManager = false)
     {
-        System.Type typeLocation = typeof(T);
+        System.Type type = typeof(T);
 
         _instance = FindObjectOfType<T>();
 
         if (Compare(_instance, null))
         {
-            _instance = new GameObject(typeLocation.Name).AddComponent<T>();
+            _instance = new GameObject(type.Name).AddComponent<T>();
         }
 
         if (shouldInitManager == true)

@@ -6,7 +6,7 @@ public class SwapCamE : MonoBehaviour
     /// These multiply the swap button's rect. With all at 1, the button sits at (10, 70) and is 50
     /// by 30.
     /// </summary>
-    private int x = 1, y = 1, b = 1, c = 1;
+    private int x = 1, y = 1, w = 1, h = 1;
     public Transform[] LookObjects;
     public int CamNum;
     public int MaxCam = 1;
@@ -66,7 +66,7 @@ public class SwapCamE : MonoBehaviour
 
     private void OnGUI()
     {
-        if (GUI.Button(new Rect(10 * x, 70 * y, 50 * b, 30 * c), "Swap"))
+        if (GUI.Button(new Rect(10 * x, 70 * y, 50 * w, 30 * h), "Swap"))
         {
             CamSwap();
         }

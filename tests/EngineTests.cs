@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Welravia.Tests
 {
-    public class EngineJobTests : EngineTest
+    public class EngineTests : EngineTest
     {
         class Manager : AutoSingletonManager<Manager>
         {

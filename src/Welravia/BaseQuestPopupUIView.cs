@@ -28,7 +28,7 @@ namespace Welravia
         private TextMeshProUGUI _footerQuestText;
         private Button _bookButton;
         private Button _cancelButton;
-        private Image _BookButtonImage;
+        private Image _bookButtonImage;
 
         protected override void Awake()
         {
@@ -37,7 +37,7 @@ namespace Welravia
             _headerQuestText = uiContainer.transform.Find("TextHeader").GetComponent<TextMeshProUGUI>();
             _footerQuestText = uiContainer.transform.Find("TextFooter").GetComponent<TextMeshProUGUI>();
             _bookButton = uiContainer.transform.Find("BtnBook").GetComponent<Button>();
-            _BookButtonImage = _bookButton.GetComponent<Image>();
+            _bookButtonImage = _bookButton.GetComponent<Image>();
             _cancelButton = uiContainer.transform.Find("BtnCancel").GetComponent<Button>();
         }
 
@@ -65,7 +65,7 @@ namespace Welravia
             {
                 NextStatus = GameStatus.Popup
             });
-            Publish(new UIDepthChangedEvent(UIDepthChangeType.Push, OnCloseButtonClicekd));
+            Publish(new UIDepthChangedEvent(UIDepthChangeType.Push, OnCloseButtonClicked));
 
 
             // Moves the popup to the end of its parent so it renders above sibling UI.
@@ -151,17 +151,17 @@ namespace Welravia
             // Chinese variant.
             if(questMainName == "Quest_0")
             {
-                _BookButtonImage.sprite = Localization.Language != "zhchs" ?
+                _bookButtonImage.sprite = Localization.Language != "zhchs" ?
                 ResourceManager.GetSpriteByGDEKey(GameDataEditor.GDEItemKeys.Game_Sprite_Sprite_UI_QuestPopup_BookFullFirst, ResourceManager.CacheLifeTime.None) : 
                 ResourceManager.GetSpriteByGDEKey(GameDataEditor.GDEItemKeys.Game_Sprite_Sprite_UI_QuestPopup_BookFullFirst_zhchs, ResourceManager.CacheLifeTime.None);
             }
             else if(questMainName == "Quest_17")
             {
-                _BookButtonImage.sprite = ResourceManager.GetSpriteByGDEKey(GameDataEditor.GDEItemKeys.Game_Sprite_Sprite_UI_QuestPopup_BookFullLast, ResourceManager.CacheLifeTime.None);
+                _bookButtonImage.sprite = ResourceManager.GetSpriteByGDEKey(GameDataEditor.GDEItemKeys.Game_Sprite_Sprite_UI_QuestPopup_BookFullLast, ResourceManager.CacheLifeTime.None);
             }
             else
             {
-                _BookButtonImage.sprite = ResourceManager.GetSpriteByGDEKey(GameDataEditor.GDEItemKeys.Game_Sprite_Sprite_UI_QuestPopup_BookFullIntermediate, ResourceManager.CacheLifeTime.None);
+                _bookButtonImage.sprite = ResourceManager.GetSpriteByGDEKey(GameDataEditor.GDEItemKeys.Game_Sprite_Sprite_UI_QuestPopup_BookFullIntermediate, ResourceManager.CacheLifeTime.None);
             }
                 
         }
@@ -170,7 +170,7 @@ namespace Welravia
         /// Back-button handler: restores the previous status before closing, unlike the cancel
         /// path, which restores it only after the player has moved.
         /// </summary>
-        private void OnCloseButtonClicekd()
+        private void OnCloseButtonClicked()
         {
             Publish(new GameStatusChangeToPrevStatusCommand
             {

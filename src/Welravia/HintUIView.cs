@@ -48,7 +48,7 @@ namespace Welravia
             base.Bind();
             // The toggle decides between show and hide from isVisible, not from whether the object
             // is active.
-            this.BindButtonToHandler(_ToggleHintButton, () => OnToggleButtonClicekd());
+            this.BindButtonToHandler(_ToggleHintButton, () => OnToggleButtonClicked());
         }
 
         protected override void SubscribeEvent()
@@ -105,7 +105,7 @@ namespace Welravia
             ShowHintUI();
         }
 
-        private void OnToggleButtonClicekd()
+        private void OnToggleButtonClicked()
         {
             if (_hintUIElement.isVisible == true)
             {

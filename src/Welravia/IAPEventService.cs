@@ -126,17 +126,17 @@ namespace Welravia
                 // gives "Q7_3".
                 PixelCrushers.DialogueSystem.DialogueLua.SetVariable("LastQuestFullNameJustBeforeIAPQuestEvent", prevQuestName + "_" + PixelCrushers.DialogueSystem.QuestLog.GetQuestEntryCount(prevQuestName));
 
-                PixelCrushers.DialogueSystem.Item prevQuestNameExceptExperimentJournal = DSHelper.GetPrevItemInOrderOfQuestExceptIAPQuestAndExperimentJournal(questGameOrder);
+                PixelCrushers.DialogueSystem.Item prevQuestExceptExperimentJournal = DSHelper.GetPrevItemInOrderOfQuestExceptIAPQuestAndExperimentJournal(questGameOrder);
                 // No earlier quest outside IAP and experiment-journal quests exists, so both
                 // "ExceptExperimentJournal" slots are stored as empty strings.
-                if (prevQuestNameExceptExperimentJournal == null)
+                if (prevQuestExceptExperimentJournal == null)
                 {
                     PixelCrushers.DialogueSystem.DialogueLua.SetVariable("LastQuestMainNameExceptExperimentJournalJustBeforeIAPQuestEvent", string.Empty);
                     PixelCrushers.DialogueSystem.DialogueLua.SetVariable("LastQuestFullNameExceptExperimentJournalJustBeforeIAPQuestEvent", string.Empty);
                 }
                 else
                 {
-                    string prevQuestNameExceptExperimentJournalStr = prevQuestNameExceptExperimentJournal.Name;
+                    string prevQuestNameExceptExperimentJournalStr = prevQuestExceptExperimentJournal.Name;
                     PixelCrushers.DialogueSystem.DialogueLua.SetVariable("LastQuestMainNameExceptExperimentJournalJustBeforeIAPQuestEvent", prevQuestNameExceptExperimentJournalStr);
                     PixelCrushers.DialogueSystem.DialogueLua.SetVariable("LastQuestFullNameExceptExperimentJournalJustBeforeIAPQuestEvent", prevQuestNameExceptExperimentJournalStr + "_" + PixelCrushers.DialogueSystem.QuestLog.GetQuestEntryCount(prevQuestNameExceptExperimentJournalStr));
                 }

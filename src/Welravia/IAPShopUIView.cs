@@ -101,7 +101,7 @@ namespace Welravia
             
             // The timer is resumed from the saved watch time each time the shop opens, because
             // OnInactive stops the coroutine.
-            SetupAdsWatingTimer();
+            SetupAdsWaitingTimer();
             SetBankerEye(false);
             
             RefreshStoreProductPrice();
@@ -216,13 +216,12 @@ namespace Welravia
         
         private System.TimeSpan GetAdsWaitingTimeSpan()
         {
-            // The remaining wait is measured from the last saved watch time using MMTools with the
-            // value 10.
-            var remainTimespan = MMTools.GetTimeRemainingTimespan(EncryptedStorage.GetDateTime("Key_LastWatchAdsDate"), 10);
-            return remainTimespan;
+            // The remaining wait is measured from the last saved watch time; the wait lasts 10
+            // minutes.
+            return MMTools.GetTimeRemainingTimespan(EncryptedStorage.GetDateTime("Key_LastWatchAdsDate"), 10);
         }
 
-        private void SetupAdsWatingTimer()
+        private void SetupAdsWaitingTimer()
         {
             // With no time left the timer is stopped, which also re-enables the button.
             if (GetAdsWaitingTimeSpan().TotalSeconds > 0)

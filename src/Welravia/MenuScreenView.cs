@@ -53,11 +53,11 @@ namespace Welravia
 
             _btnTapToStart = uiContainer.transform.Find("BtnTapToStart").GetComponent<Button>();
 
-            Transform _backGround = uiContainer.transform.Find("Background");
-            _titleEn = _backGround.Find("ImgTitle").gameObject;
-            _titleJP = _backGround.Find("ImgTitleJP").gameObject;
-            _titleCHS = _backGround.Find("ImgTitleCNSC").gameObject;
-            _titleCHT = _backGround.Find("ImgTitleCNTC").gameObject;
+            Transform background = uiContainer.transform.Find("Background");
+            _titleEn = background.Find("ImgTitle").gameObject;
+            _titleJP = background.Find("ImgTitleJP").gameObject;
+            _titleCHS = background.Find("ImgTitleCNSC").gameObject;
+            _titleCHT = background.Find("ImgTitleCNTC").gameObject;
 
             _trPnlMenu = uiContainer.transform.Find("PnlMenu");
 
@@ -67,7 +67,7 @@ namespace Welravia
             _btnReset = _trPnlMenu.Find("BtnReset").GetComponent<Button>();
             _btnCloudService = _trPnlMenu.Find("BtnCloudService").GetComponent<Button>();
 
-            _version = _backGround.Find("TextVersion").GetComponent<TextMeshProUGUI>();
+            _version = background.Find("TextVersion").GetComponent<TextMeshProUGUI>();
 
             _btnTermsOfService = _trPnlMenu.Find("Terms/BtnTermsOfService").GetComponent<Button>();
             _btnPrivacyPolicy = _trPnlMenu.Find("Terms/BtnPrivacyPolicy").GetComponent<Button>();
@@ -99,7 +99,7 @@ namespace Welravia
             LocalizeUI();
             SetupResetButton();
             SetupMenuScreenTitle();
-            SetVerstion();
+            SetVersion();
         }
 
         protected override void SubscribeEvent()
@@ -275,7 +275,7 @@ namespace Welravia
             _btnPrivacyPolicy.interactable = active;
         }
 
-        private void SetVerstion()
+        private void SetVersion()
         {
             // Shown as "v{game version}({dialogue database version})", for example "v1.2.0(5)".
             _version.text = string.Format("v{0}({1})", MMTools.GetGameVersion(), DialogueManager.DatabaseManager.DefaultDatabase.version);

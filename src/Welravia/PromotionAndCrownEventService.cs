@@ -93,9 +93,9 @@ namespace Welravia
             {
                 Debug.Log("key : " + keyList[i]);
                 
-                GDEGame_PromotionData crownEventData = new GDEGame_PromotionData(keyList[i]);
+                GDEGame_PromotionData promotionData = new GDEGame_PromotionData(keyList[i]);
             
-                _gdePromotionDict.Add(keyList[i], crownEventData);
+                _gdePromotionDict.Add(keyList[i], promotionData);
             }
 
         }

@@ -41,7 +41,7 @@ namespace Welravia
         /// <summary>
         /// Factor from degrees to radians: 2π/360 ≈ 0.01745, so 90° becomes π/2.
         /// </summary>
-        float toDegrees = Mathf.PI * 2 / 360;
+        float toRadians = Mathf.PI * 2 / 360;
 
         /// <summary>
         /// Raises the destory event.
@@ -104,7 +104,7 @@ namespace Welravia
 
                     // Moves by the change of the sine offset, so the icon bobs around its anchor by
                     // maxUpAndDown at any frame rate.
-                    transform.position = new Vector3(transform.position.x, transform.position.y + maxUpAndDown * (Mathf.Sin(angle * toDegrees) - Mathf.Sin(prevAngle * toDegrees)), transform.position.z);
+                    transform.position = new Vector3(transform.position.x, transform.position.y + maxUpAndDown * (Mathf.Sin(angle * toRadians) - Mathf.Sin(prevAngle * toRadians)), transform.position.z);
                 }
             }
         }

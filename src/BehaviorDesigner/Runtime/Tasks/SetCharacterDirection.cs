@@ -43,11 +43,11 @@ namespace BehaviorDesigner.Runtime.Tasks
             }
             // The component may sit on a child or on a parent of the target, so both are searched,
             // children first.
-            CharacterAutoAction characterAttriute = target.Value.GetComponentInChildren<CharacterAutoAction>();
-            if (characterAttriute == null)
+            CharacterAutoAction characterAutoAction = target.Value.GetComponentInChildren<CharacterAutoAction>();
+            if (characterAutoAction == null)
             {
-                characterAttriute = target.Value.GetComponentInParent<CharacterAutoAction>();
-                if (characterAttriute == null)
+                characterAutoAction = target.Value.GetComponentInParent<CharacterAutoAction>();
+                if (characterAutoAction == null)
                 {
                     Debug.LogError("no CharacterAutoAction component : " + target.Value.name);
                     Debug.Log("CharacterDirection End");
@@ -87,7 +87,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                     break;
             }
             // The cast gives the offset a z of 0, so the point keeps the character's z.
-            characterAttriute.SetDirection(target.Value.transform.position + (Vector3)movePosOffset);
+            characterAutoAction.SetDirection(target.Value.transform.position + (Vector3)movePosOffset);
 
             return TaskStatus.Success;
         }
@@ -131,11 +131,11 @@ namespace BehaviorDesigner.Runtime.Tasks
             }
 
             // Same child-then-parent search as SetCharacterDirection.
-            CharacterAutoAction characterAttriute = _targetObj.GetComponentInChildren<CharacterAutoAction>();
-            if (characterAttriute == null)
+            CharacterAutoAction characterAutoAction = _targetObj.GetComponentInChildren<CharacterAutoAction>();
+            if (characterAutoAction == null)
             {
-                characterAttriute = _targetObj.GetComponentInParent<CharacterAutoAction>();
-                if (characterAttriute == null)
+                characterAutoAction = _targetObj.GetComponentInParent<CharacterAutoAction>();
+                if (characterAutoAction == null)
                 {
                     Debug.LogError("no CharacterAutoAction component : " + _targetObj.name);
                     Debug.Log("CharacterDirection End");
@@ -173,7 +173,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                     movePosOffset = Vector2.right + Vector2.down;
                     break;
             }
-            characterAttriute.SetDirection(_targetObj.transform.position + (Vector3)movePosOffset);
+            characterAutoAction.SetDirection(_targetObj.transform.position + (Vector3)movePosOffset);
 
             return TaskStatus.Success;
         }

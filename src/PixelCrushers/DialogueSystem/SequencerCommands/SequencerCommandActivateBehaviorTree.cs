@@ -36,11 +36,11 @@ namespace PixelCrushers.DialogueSystem.SequencerCommands
             }
 
 
-            var _targets = MMTools.GetObject(_type, _name);
-            if (_targets != null)
+            var _target = MMTools.GetObject(_type, _name);
+            if (_target != null)
             {
                 // Only components on the object itself are enabled, not those on its children.
-                var _comp = _targets.GetComponents<BehaviorTree>();
+                var _comp = _target.GetComponents<BehaviorTree>();
                 foreach (var _c in _comp)
                     _c.enabled = true;
             }
