@@ -295,8 +295,7 @@ namespace GameDataEditor {
         /// the shallow one.
         /// </summary>
         public GDEGame_IllustDataData DeepClone() {
-            var clone = ShallowClone();
-            return clone;
+            return ShallowClone();
         }
         /// <summary>
         /// Resets isUnlocked value to default.

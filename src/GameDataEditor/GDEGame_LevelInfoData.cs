@@ -215,8 +215,7 @@ namespace GameDataEditor {
         /// String fields only, so the shallow copy already copies everything.
         /// </summary>
         public GDEGame_LevelInfoData DeepClone() {
-            var clone = ShallowClone();
-            return clone;
+            return ShallowClone();
         }
         /// <summary>
         /// Resets levelName value to default.

@@ -158,8 +158,7 @@ namespace GameDataEditor {
         }
         
         public GDEGame_LevelObjectSettingData DeepClone() {
-            var clone = ShallowClone();
-            return clone;
+            return ShallowClone();
         }
         /// <summary>
         /// Resets condition value to default.

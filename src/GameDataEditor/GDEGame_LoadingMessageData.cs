@@ -129,8 +129,7 @@ namespace GameDataEditor {
         }
         
         public GDEGame_LoadingMessageData DeepClone() {
-            var clone = ShallowClone();
-            return clone;
+            return ShallowClone();
         }
         /// <summary>
         /// Resets luaCondition value to default.

@@ -166,8 +166,7 @@ namespace GameDataEditor
 		/// </summary>
 		public GDEGame_LocalizedTextData DeepClone()
 		{ 
-			var newData = this.ShallowClone ();
-			return newData;
+			return this.ShallowClone ();
 		} 
 
 		public void Reset_ko() 

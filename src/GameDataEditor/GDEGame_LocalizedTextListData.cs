@@ -130,8 +130,7 @@ namespace GameDataEditor
 		{ 
 			// ShallowClone already copies every list, so there is nothing more for a deep copy to
 			// do.
-			var newData = this.ShallowClone ();
-			return newData;
+			return this.ShallowClone ();
 		} 
 
 		public void Reset_ko() 

@@ -118,8 +118,7 @@ namespace GameDataEditor
 		public GDEGame_MinigameMessageData DeepClone()
 		{ 
 			// All fields are strings, so the shallow copy is already complete.
-			var newData = this.ShallowClone ();
-			return newData;
+			return this.ShallowClone ();
 		} 
 
 		public void Reset_message() 

@@ -97,8 +97,7 @@ namespace GameDataEditor
 		public GDEGame_NonRepeatableRewardProductData DeepClone()
 		{ 
 			// Both fields are value-like, so the shallow copy is complete.
-			var newData = this.ShallowClone ();
-			return newData;
+			return this.ShallowClone ();
 		} 
 
 		public void Reset_rewardCrown() 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace GameDataEditor
 {
 	/// <summary>
-	/// A sprite of the game by its Resources path; the art is a blank placeholder here.
+	/// A sprite of the game by its Resources path.
 	/// </summary>
 	public class GDEGame_SpriteData : IGDEData
 	{

@@ -107,7 +107,7 @@ namespace Welravia
                 return;
             }
             // ray to the mouse position
-            Vector3 touchPoint = Camera.main.ScreenToWorldPoint((Vector3)gesture.position);
+            Vector3 touchPoint = Camera.main.ScreenToWorldPoint(gesture.position);
 
             // calculate distance
             float dis = Vector2.Distance(transform.position, touchPoint);
@@ -121,7 +121,7 @@ namespace Welravia
             ShowTouchPointerUI(new Vector3(touchPoint.x, touchPoint.y, 0f));
 
             // move touch point to player
-            StartCoroutine((View as BasePlayerView).Move((Vector2)touchPoint));
+            StartCoroutine((View as BasePlayerView).Move(touchPoint));
         }
 
         public void ShowTouchPointerUI(Vector3 targetPos)

@@ -50,7 +50,7 @@ namespace Welravia
             .DisposeWith(this);
 
             Observable.Where(OnEvent<GameStatusChangedEvent>(), a => a.Status == GameStatus.Normal)
-                .Where(_ => !(_curCrownEventGDEData == null))
+                .Where(_ => _curCrownEventGDEData != null)
                 .Where(_ => !_curCrownEventGDEData.didAchieveGoal)
                 .Where(_ => Lua.IsTrue(_curCrownEventGDEData.goalCondition))
                 .Subscribe(_ =>

@@ -68,8 +68,7 @@ namespace UnityEngine.SceneManagement
             rootType = rootType ?? Prefabs.FindType(name, typeof(MonoBehaviour)) ?? Prefabs.FindType(name.Split('_')[0] + "Scene", typeof(MonoBehaviour));
             var root = new GameObject(name, false, data);
             if (rootType != null) root.AddComponent(rootType);
-            var scene = new Scene(data);
-            return scene;
+            return new Scene(data);
         }
 
         public static AsyncOperation UnloadSceneAsync(string name)

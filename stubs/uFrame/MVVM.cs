@@ -224,8 +224,7 @@ namespace uFrame.MVVM.Views
             var name = model.GetType().Name.Replace("ViewModel", "");
             var prefab = Resources.Load<GameObject>("Prefabs/UI/" + name);
             if (prefab == null) throw new InvalidOperationException("No layout for " + name);
-            var parent = transform;
-            var go = Instantiate(prefab, parent);
+            var go = Instantiate(prefab, transform);
             var view = go.GetComponent<ViewBase>();
             view.ViewModelObject = model;
             return view;
