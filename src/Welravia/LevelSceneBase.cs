@@ -10,7 +10,7 @@ namespace Welravia
             get
             {
                 // Every scene base returns this same kernel scene name, so a rename has to be made
-                // in all six.
+                // in all seven.
                 return "WelraviaKernelScene";
             }
         }

@@ -408,5 +408,3 @@ namespace Welravia
         }
     }
 }
-
-// Namespaces the pause menu imports that hold nothing it calls.
